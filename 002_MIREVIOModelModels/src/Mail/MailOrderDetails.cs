@@ -1,4 +1,3 @@
-using MIREVIO.Model.Models.Client;
 using MIREVIO.Model.Models.Reservation;
 using System.ComponentModel.DataAnnotations;
 

@@ -1,4 +1,3 @@
-using MIREVIO.Model.Models.Location;
 
 namespace MIREVIO.Model.Models.Menu
 {

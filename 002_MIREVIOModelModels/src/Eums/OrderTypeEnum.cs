@@ -1,0 +1,10 @@
+namespace MIREVIO.Model.Eums
+{
+    public enum OrderTypeEnum
+    {
+        DineIn,
+        TakeOut,
+        Delivery,
+        Curbside
+    }
+}
