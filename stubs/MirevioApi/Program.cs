@@ -1,0 +1,62 @@
+// Stand-in for the MIREVIO backend API, which is not in the source. One process serves, on
+// http://localhost:{Port} (default 5080): the api/... paths the client calls (computed from the
+// sample store's Data/*.json), the store's repository files under /repo (OperationSetup.Repository),
+// the third-party script stand-ins under /thirdparty, and the built Blazor client itself. On
+// http://localhost:{IPPort} (default 5081) "/" echoes the caller's address as jsonip.com would.
+// Settings (command line --Name=value or environment Name=value): Port, IPPort, StoreNow (a fixed
+// store clock, e.g. 2026-06-02T14:05), Store__<OperationSetup property> (e.g. Store__OnOffSwitch=0,
+// Store__BlockUI=1) overriding Data/OperationSetup.json, StubRoot (folder holding Data/).
+using System.Reflection;
+using MIREVIO.Model.Models.ShiftPayment;
+using Microsoft.Extensions.FileProviders;
+using MirevioApi;
+
+var root = Environment.GetEnvironmentVariable("StubRoot")
+    ?? typeof(StoreData).Assembly.GetCustomAttributes<AssemblyMetadataAttribute>().First(a => a.Key == "StubRoot").Value;
+var builder = WebApplication.CreateBuilder(new WebApplicationOptions { Args = args, ContentRootPath = root });
+var port = builder.Configuration["Port"] ?? "5080";
+var ipPort = builder.Configuration["IPPort"] ?? "5081";
+builder.WebHost.UseUrls("http://localhost:" + port, "http://localhost:" + ipPort);
+#if HOST_CLIENT
+// The client's files come from its project's build output (static web assets), in every environment.
+builder.WebHost.UseStaticWebAssets();
+#endif
+builder.Services.AddCors(options => options.AddDefaultPolicy(policy => policy.AllowAnyOrigin().AllowAnyHeader().AllowAnyMethod()));
+
+var app = builder.Build();
+var data = new StoreData(app.Configuration, root);
+
+app.UseCors();
+#if HOST_CLIENT
+app.UseBlazorFrameworkFiles();
+#endif
+app.UseStaticFiles();
+app.UseStaticFiles(new StaticFileOptions { FileProvider = new PhysicalFileProvider(Path.Combine(root, "Repository")), RequestPath = "/repo" });
+app.UseStaticFiles(new StaticFileOptions { FileProvider = new PhysicalFileProvider(Path.Combine(root, "thirdparty")), RequestPath = "/thirdparty" });
+
+// The "IP" client's address source: the caller's own address in jsonip.com's shape.
+app.MapGet("/", (HttpContext context) =>
+{
+    var address = context.Connection.RemoteIpAddress;
+    var ip = address == null ? "" : (address.IsIPv4MappedToIPv6 ? address.MapToIPv4() : address).ToString();
+    return Results.Json(new IPAddress { IP = ip, GeoIP = "not available from the stand-in", APIHelp = "stubs/MirevioApi/Program.cs" }, StoreData.Json);
+}).RequireHost("*:" + ipPort);
+
+// The client reads these after its own appsettings.json: they point its "IP" client at the port above.
+foreach (var environment in new[] { "Development", "Production" })
+{
+    app.MapGet("/appsettings." + environment + ".json", (HttpRequest request) =>
+        Results.Json(new Dictionary<string, string> { ["IPSource"] = request.Scheme + "://" + request.Host.Host + ":" + ipPort }));
+}
+
+app.MapSetupApi(data);
+app.MapMenuApi(data);
+app.MapDeliveryApi(data);
+
+// An api path the stand-in does not serve is a 404, never the client's index page.
+app.Map("api/{**rest}", () => Results.NotFound());
+#if HOST_CLIENT
+app.MapFallbackToFile("index.html");
+#endif
+
+app.Run();
