@@ -20,6 +20,7 @@ namespace MIREVIO
             // Configuration is read from this builder before Build, which makes "DataSource"
             // available when the HTTP clients are registered.
             var builder = WebAssemblyHostBuilder.CreateDefault(args);
+            builder.RootComponents.Add<App>("#app");
             string BalzorApiURl = builder.Configuration["DataSource"];
             // An empty or whitespace "DataSource" setting falls back to the host's base address,
             // so the client always gets an absolute URI; a non-empty value that is not an absolute
@@ -28,6 +29,7 @@ namespace MIREVIO
             // Services resolve this client by the name "balzorapi", so renaming it here breaks
             // every lookup that uses that name.
             builder.Services.AddHttpClient("balzorapi", client => client.BaseAddress = new Uri(url));
+            builder.Services.AddScoped(sp => new HttpClient { BaseAddress = new Uri(url) });
           
             builder.Services.AddBlazoredSessionStorage();
             builder.Services.AddBlazoredLocalStorage();
@@ -51,7 +53,8 @@ namespace MIREVIO
 
             builder.Services.AddHttpClient("IP", options =>
                 {
-                    options.BaseAddress = new Uri("https://jsonip.com");
+                    // The "IPSource" setting may point the look-up at another service.
+                    options.BaseAddress = new Uri(builder.Configuration["IPSource"] ?? "https://jsonip.com");
                 });
             // Registered without a base address, so callers of "CustomURL" must pass absolute
             // URIs.

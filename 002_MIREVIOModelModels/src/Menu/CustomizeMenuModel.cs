@@ -124,6 +124,10 @@ namespace MIREVIO.Model.Models.Menu
     {
         public int Value { get; set; }
         public string Text { get; set; }
+        /// <summary>
+        /// The size code that the item's prices name in Price.Size.
+        /// </summary>
+        public string PizzaSizeId => Text;
     }
 
     public class AvailableDisplaySize
@@ -131,12 +135,23 @@ namespace MIREVIO.Model.Models.Menu
         public int Value { get; set; }
         public string Text { get; set; }
         public bool Selected { get; set; }
+        public int Id => Value;
+        /// <summary>
+        /// Set by the customization dialog; Change runs it when this size is chosen.
+        /// </summary>
+        [Newtonsoft.Json.JsonIgnore, System.Text.Json.Serialization.JsonIgnore]
+        public Func<Task> Changed { get; set; }
+        public Task Change() => Changed?.Invoke() ?? Task.CompletedTask;
     }
 
     public class AvailableCrust
     {
         public int Value { get; set; }
         public string Text { get; set; }
+        /// <summary>
+        /// The crust code that the item's prices name in Price.Crust.
+        /// </summary>
+        public string PizzaCrustId => Text;
     }
 
     public class AvailableDisplayCrust
@@ -144,6 +159,13 @@ namespace MIREVIO.Model.Models.Menu
         public int Value { get; set; }
         public string Text { get; set; }
         public bool Selected { get; set; }
+        public int Id => Value;
+        /// <summary>
+        /// Set by the customization dialog; Change runs it when this crust is chosen with a size.
+        /// </summary>
+        [Newtonsoft.Json.JsonIgnore, System.Text.Json.Serialization.JsonIgnore]
+        public Func<AvailableDisplaySize, Task> Changed { get; set; }
+        public Task Change(AvailableDisplaySize size) => Changed?.Invoke(size) ?? Task.CompletedTask;
     }
 
     /// <summary>
@@ -171,6 +193,11 @@ namespace MIREVIO.Model.Models.Menu
 
         public string TypeOFOption { get; set; }
         public int TypeOFOptionOrderNumber { get; set; }
+        /// <summary>
+        /// The dialog lists categories in this order: single selections first.
+        /// </summary>
+        public int DisplayOrder => TypeOFOptionOrderNumber;
+        public int? HalfMoonSelectedSection { get; set; }
         public string SelectedOptions { get; set; }
         public string SelectedOptionOptions { get; set; }
         /// <summary>
@@ -205,6 +232,9 @@ namespace MIREVIO.Model.Models.Menu
         /// </summary>
         public int? HalfMoonSelectedSection { get; set; } = null;
         public string SelectedOptionType { get; set; }
+        public string HalfMoonSelection { get; set; }
+        public string AllowToSectionEighty { get; set; }
+        public bool IsEveryItemOnEntirePizza { get; set; }
     }
 
     /// <summary>

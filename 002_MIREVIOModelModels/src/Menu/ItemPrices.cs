@@ -27,5 +27,7 @@ namespace MIREVIO.Model.Models.Menu
 
         public string Points { get; set; }
         public string Crust { get; set; }
+        public string PizzaSizeId => Size;
+        public string PizzaCrustId => Crust;
     }
 }

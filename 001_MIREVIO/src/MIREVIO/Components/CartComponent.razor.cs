@@ -1,6 +1,7 @@
+using Item = MIREVIO.Model.Models.Menu.Item;
+using Coupon = MIREVIO.Model.Models.CustomerOrder.Coupon;
 using MIREVIO.Model.Models;
 using MIREVIO.Model.Models.Cart;
-using MIREVIO.Model.Models.Customer;
 using MIREVIO.Model.Models.CustomerOrder;
 using MIREVIO.Model.Models.Menu;
 using MIREVIO.Model.Models.OperationSetup;

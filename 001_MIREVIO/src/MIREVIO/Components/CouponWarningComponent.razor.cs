@@ -1,3 +1,4 @@
+using Item = MIREVIO.Model.Models.Menu.Item;
 using Blazored.LocalStorage;
 using Blazored.SessionStorage;
 using Blazored.Toast;

@@ -1,3 +1,5 @@
+using Coupon = MIREVIO.Model.Models.Promotions.Coupon;
+using IndexPageModel = MIREVIO.Models.IndexPageModel;
 using Blazored.SessionStorage;
 using MIREVIO.Model.Models.CustomerOrder;
 using MIREVIO.Model.Models.Menu;

@@ -1,5 +1,3 @@
-using MIREVIO.Model.Models.CartDetails;
-using MIREVIO.Model.Models.CartItem;
 using MIREVIO.Model.Models.CustomerOrder;
 using MIREVIO.Model.Models.Menu;
 using MIREVIO.Model.Models.OperationSetup;
@@ -96,7 +94,7 @@ namespace MIREVIO.Components
             }
         }
 
-        public void Show(ValidateCouponOption? couponOption, bool isRewardItem, UserReward? userReward = null,
+        public void Show(ValidateCouponOption? couponOption = null, bool isRewardItem = false, UserReward? userReward = null,
             int itemPoints = 0, string strPointItemPrice = "0.00", bool isPalmTwistItem = false)
         {
             show = "show";
@@ -138,6 +136,7 @@ namespace MIREVIO.Components
         /// </summary>
         protected override async Task OnAfterRenderAsync(bool firstRender)
         {
+            WireSizeCrustChange();
             if (isModalShow)
             {
                 isModalShow = false;
@@ -361,7 +360,7 @@ namespace MIREVIO.Components
         }
 
         public void OnMenuOptionChange(string optionCategoryId, string optionCategoryName, string optionId, string optionType,
-            bool isRemove, int section, int? halfMoonSelectedSection)
+            bool isRemove, int section, int? halfMoonSelectedSection = null)
         {
             CustomizeMenuOption menuOption = GetMenuOptionData(optionCategoryId, optionCategoryName, section);
             if (menuOption is not null)
@@ -633,5 +632,83 @@ namespace MIREVIO.Components
             customerCouponOrder = new();
             return true;
         }
+
+        // The handlers that the markup (NewMenuItemCustomizationComponent.cs) binds, each joined to the
+        // logic above.
+
+        /// <summary>
+        /// The size and crust radios call Change on the entries they show; the entries of the model on
+        /// screen are pointed at OnSizeCrustChange after each render.
+        /// </summary>
+        private void WireSizeCrustChange()
+        {
+            MenuItemAttributes attributes = customizeMenuModel?.MenuItemAttributes;
+            if (attributes is null)
+            {
+                return;
+            }
+            attributes.AvailableDisplaySizes.ForEach(size => size.Changed = () => { OnSizeCrustChange(size.Value, 0); return Task.CompletedTask; });
+            attributes.AvailableDisplayCrusts.ForEach(crust => crust.Changed = size => { OnSizeCrustChange(size.Value, crust.Value); return Task.CompletedTask; });
+        }
+
+        private void OnModalMouseOver() => MouseIn(true);
+
+        private void OnModalMouseOut() => MouseIn(false);
+
+        private void ShowSizeAndCrustSection()
+        {
+            halfAndHalfAccordian = 0;
+            activeAccordian = "SizeAndCrust";
+        }
+
+        private void ShowHalfOneSection() => ActiveHalfAndHalfAccordian(1);
+
+        private void ShowHalfTwoSection() => ActiveHalfAndHalfAccordian(2);
+
+        private void ToggleHalfSection(int section) => ActiveHalfAndHalfAccordian(section);
+
+        private void OnHalfItemChanged(ChangeEventArgs e, int section) => HalfAndHalfPizzaItemChange(e, section);
+
+        private void RemoveAllCustomization() => SetupMenuCustomization(true);
+
+        private void ToggleSizeCrustAccordian() => activeAccordian = activeAccordian == "SizeAndCrust" ? string.Empty : "SizeAndCrust";
+
+        private void ToggleOptionCategoryAccordian(CustomizeMenuOption item) =>
+            activeAccordian = activeAccordian == item.DisplayOptionCategoryName ? string.Empty : item.DisplayOptionCategoryName;
+
+        private void OnSearchMouseOver() => IsSearchBoxIn(true);
+
+        private void OnSearchMouseOut() => IsSearchBoxIn(false);
+
+        private void OnSearchOptions(CustomizeMenuOption item, string searchText) =>
+            SearchBoxChange(new ChangeEventArgs { Value = searchText }, item.OptionCategoryId, item.Section);
+
+        /// <summary>
+        /// Opens or closes an option's amount list and selects the option, at the amount the user
+        /// picked in it or else "Normal". The option is looked up by name, in the half that is open
+        /// first.
+        /// </summary>
+        private void ToggleChildAccordian(string optionName)
+        {
+            activeChildAccordian = activeChildAccordian == optionName ? string.Empty : optionName;
+            CustomizeMenuOption menuOption = customizeMenuModel.CustomizeMenuOptions
+                .Where(s => s.CustomizeMenuCategoryOptionsList.Any(o => o.OptionName == optionName))
+                .OrderBy(s => s.Section == halfAndHalfAccordian ? 0 : 1).FirstOrDefault();
+            CustomizeMenuCategoryOptions option = menuOption?.CustomizeMenuCategoryOptionsList.First(o => o.OptionName == optionName);
+            if (option is not null)
+            {
+                string optionType = string.IsNullOrEmpty(option.SelectedOptionType) || option.SelectedOptionType == "Remove" ? "Normal" : option.SelectedOptionType;
+                OnMenuOptionChange(menuOption.OptionCategoryId, menuOption.DisplayOptionCategoryName, option.OptionId, optionType, false, menuOption.Section);
+            }
+        }
+
+        private void RemoveOption(CustomizeMenuOption item, CustomizeMenuCategoryOptions childItem) =>
+            OnMenuOptionChange(item.OptionCategoryId, item.DisplayOptionCategoryName, childItem.OptionId, string.Empty, true, item.Section);
+
+        private void DecreaseQuantity() => ItemQuantityClick(false, true);
+
+        private void IncreaseQuantity() => ItemQuantityClick(true, false);
+
+        private Task AddToOrder() => AddToCart(validateCouponOption);
     }
 }

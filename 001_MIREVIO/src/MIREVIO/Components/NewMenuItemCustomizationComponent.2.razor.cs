@@ -1,31 +1,19 @@
-using MIREVIO.Common.Constants;
-using MIREVIO.Model.Common;
-using MIREVIO.Model.Models.AdvertiseMessage;
+using Item = MIREVIO.Model.Models.Menu.Item;
+using Option = MIREVIO.Model.Models.Pricing.Option;
 using MIREVIO.Model.Models.Cart;
 using MIREVIO.Model.Models.Menu;
-using MIREVIO.Model.Paging;
 using MIREVIO.Model.Models.CustomerOrder;
-using MIREVIO.Model.Models.Customers;
-using MIREVIO.Model.Models.Delivery;
-using MIREVIO.Model.Models.GiftCard;
-using MIREVIO.Model.Models.Loyalty;
-using MIREVIO.Model.Models.OperationalSetup;
 using MIREVIO.Model.Models.Payment;
-using MIREVIO.Model.Models.Pearl;
 using MIREVIO.Model.Models.Pricing;
 using MIREVIO.Model.Models.Promotions;
 using MIREVIO.Model.Models.Reward;
-using MIREVIO.Model.Models.Settings;
 using Microsoft.AspNetCore.Components;
 using Microsoft.JSInterop;
-using Service.Abstractions.Repository;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Threading.Tasks;
-using MIREVIO.Model.Models.Coupon;
-using MIREVIO.Components.PaymentRedirect;
 
 namespace MIREVIO.Components
 {
@@ -33,7 +21,7 @@ namespace MIREVIO.Components
     {
         #region Event
 
-        public async Task<bool> AddToCart(ValidateCouponOption? couponOption, bool isDirectlyAddTocart = false, UserReward? userReward = null, int itempoints = 0, string strPointItemPrice = "0.00", string couponCateryId = "", int numberOfOptions = 0, string itemSize = "", bool isPalmTwistItemPoint = false)
+        public async Task<bool> AddToCart(ValidateCouponOption? couponOption = null, bool isDirectlyAddTocart = false, UserReward? userReward = null, int itempoints = 0, string strPointItemPrice = "0.00", string couponCateryId = "", int numberOfOptions = 0, string itemSize = "", bool isPalmTwistItemPoint = false)
         {
             bool isAddedToCartSuccess = false;
             // While a nested option-as-item dialog is open, this call finishes that nested item

@@ -1,4 +1,3 @@
-using MIREVIO.Model.Common;using MIREVIO.Client.Helpers;
 using MIREVIO.Model.Models.Menu;
 using MIREVIO.Model.Models.Order;
 using MIREVIO.Model.Models.Pricing;
@@ -306,7 +305,7 @@ __builder.AddAttribute(137, "onchange", Microsoft.AspNetCore.Components.EventCal
                                                         // callback awaits it and re-renders afterwards. A
                                                         // task that already completed is replaced by
                                                         // Task.CompletedTask.
-                                                        var task = crust.Change();
+                                                        var task = crust.Change(size);
                                                         if (task.Status != TaskStatus.RanToCompletion)
                                                             return task;
                                                         return Task.CompletedTask;

@@ -1,7 +1,6 @@
 using Blazored.LocalStorage;
 using MIREVIO.Model.Models.User;
 using MIREVIO.Service.Abstractions;
-using MIREVIO.Service.Abstractions.Customer;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Forms;
 using Microsoft.AspNetCore.Components.Rendering;

@@ -1,12 +1,9 @@
 using Blazored.Toast.Configuration;
 using Blazored.Toast.Services;
-using MIREVIO.Model.Enums;
 using MIREVIO.Model.Models.CustomerOrder;
 using MIREVIO.Model.Models.OperationSetup;
 using MIREVIO.Model.Models.ProcessTime;
 using MIREVIO.Service.Abstractions;
-using MIREVIO.Service.Extensions;
-using MIREVIO.Service.Implementation;
 using MIREVIO.Shared;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Web;

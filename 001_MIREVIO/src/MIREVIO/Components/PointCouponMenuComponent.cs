@@ -1,8 +1,5 @@
 using System.Globalization;
-using MIREVIO.Model.Models.Account;
 using MIREVIO.Model.Models.Menu;
-using MIREVIO.Model.Models.Product;
-using MIREVIO.Service.API;
 using MIREVIO.Shared;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;

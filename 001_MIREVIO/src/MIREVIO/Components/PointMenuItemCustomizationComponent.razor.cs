@@ -1,3 +1,4 @@
+using Item = MIREVIO.Model.Models.Menu.Item;
 using MIREVIO.Model.Models.Menu;
 using MIREVIO.Service.Abstractions;
 using MIREVIO.Shared;

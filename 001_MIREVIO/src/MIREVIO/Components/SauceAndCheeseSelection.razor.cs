@@ -1,9 +1,7 @@
-using MIREVIO.Common.Language;
+using Option = MIREVIO.Model.Models.Pricing.Option;
 using MIREVIO.Model.Models.Menu;
 using MIREVIO.Model.Models.Pricing;
-using MIREVIO.Model.Response;
 using MIREVIO.Models;
-using MIREVIO.Models.Common;
 using MIREVIO.Models.MenuCustomization;
 using MIREVIO.Service;
 using Microsoft.AspNetCore.Components;

@@ -1,3 +1,4 @@
+using OrderContent = MIREVIO.Model.Models.Cart.OrderContent;
 using Blazored.LocalStorage;
 using Blazored.SessionStorage;
 using MIREVIO.Model.Models.Cart;
@@ -33,7 +34,7 @@ namespace MIREVIO.Services
         /// local path returns null when the build fails and saves to session storage only on
         /// success.
         /// </summary>
-        public async Task<Model.Models.Cart.Cart> AddToCart(Model.Models.CustomerOrder.CustomerOrder customerOrder, bool callAPI)
+        public async Task<Model.Models.Cart.Cart> AddToCart(Model.Models.CustomerOrder.CustomerOrder customerOrder, bool callAPI = true)
         {
             await GetCustomerDetailsForCustomerOrder(customerOrder);
             await SetLoyaltyInformation(customerOrder);

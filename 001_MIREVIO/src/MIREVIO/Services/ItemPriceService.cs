@@ -46,7 +46,7 @@ namespace MIREVIO.Services
         /// Returns an empty OptionItem when the category or item id is missing, so callers get an
         /// object with default fields rather than null.
         /// </summary>
-        public OptionItem SetOptionItem(CustomizeMenuModel menuModel, string orderType, string orderPeriod, bool optionAsMenuItem, CustomizeMenuModel? holdMenuModel, bool isHalfMoonOptionDisplay)
+        public OptionItem SetOptionItem(CustomizeMenuModel menuModel, string orderType, string orderPeriod, bool optionAsMenuItem, CustomizeMenuModel? holdMenuModel, bool isHalfMoonOptionDisplay = false)
         {
             if (!string.IsNullOrEmpty(menuModel.MenuCategoryId) && !string.IsNullOrEmpty(menuModel.MenuItemId))
             {

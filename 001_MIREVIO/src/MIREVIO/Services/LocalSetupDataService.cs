@@ -4,7 +4,6 @@ using MIREVIO.Model.Models.MenuCategoryItem;
 using MIREVIO.Model.Models.OperationSetup;
 using MIREVIO.Model.Models.ProcessTime;
 using MIREVIO.Model.Models.Promotions;
-using MIREVIO.Model.Models.Store;
 using MIREVIO.Service.Abstractions;
 using Newtonsoft.Json;
 using System;

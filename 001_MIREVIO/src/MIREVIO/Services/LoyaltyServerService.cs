@@ -46,7 +46,7 @@ namespace MIREVIO.Services
             }
         }
 
-        public async Task<LoyaltyServerUserRewardResponse?> UpdateLoyaltyServerUser(UpdateUser updateUser, OperationSetup operationSetup)
+        public async Task<LoyaltyServerUserRewardResponse?> UpdateLoyaltyServerUser(UpdateUser updateUser, OperationSetup operationSetup = null)
         {
             // Returns null for any status other than 200.
             var response = await _httpClient.PostAsJsonAsync("api/User/JoinLoyaltyUser", updateUser);

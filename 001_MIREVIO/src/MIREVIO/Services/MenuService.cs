@@ -1,3 +1,4 @@
+using Item = MIREVIO.Model.Models.Menu.Item;
 using Blazored.LocalStorage;
 using MIREVIO.Model.Models.Menu;
 using MIREVIO.Service.Abstractions;
@@ -34,7 +35,7 @@ namespace MIREVIO.Services
         /// console, so callers must handle a null result.
         /// </summary>
         public CustomizeMenuModel BuildMenuModel(MenuSetup menuSetup, string menuItemId, bool isHalfAndHalf,
-            string halfAndHalfPizzaItemId, string couponOrRewardDispSize, string itemNumber)
+            string halfAndHalfPizzaItemId, string couponOrRewardDispSize, string itemNumber = null)
         {
             try
             {

@@ -1,3 +1,5 @@
+using Coupon = MIREVIO.Model.Models.Promotions.Coupon;
+using CouponInfo = MIREVIO.Model.Models.Promotions.CouponInfo;
 using MIREVIO.Model.Models.CustomerOrder;
 using MIREVIO.Model.Models.Menu;
 using MIREVIO.Model.Models.Promotions;

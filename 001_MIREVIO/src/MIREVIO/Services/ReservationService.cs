@@ -1,3 +1,4 @@
+using OptionOption = MIREVIO.Model.Models.Reservation.OptionOption;
 using MIREVIO.Model.Models.CustomerOrder;
 using MIREVIO.Model.Models.Reservation;
 using MIREVIO.Service.Abstractions;

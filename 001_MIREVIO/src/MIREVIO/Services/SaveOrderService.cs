@@ -16,7 +16,6 @@ using System.Threading.Tasks;
 using System.Linq;
 using System.Net.Http;
 using System.Net.NetworkInformation;
-using MIREVIO.Model.Models.RedeemReward;
 using MIREVIO.Model.Models.DeliverySetup;
 
 namespace MIREVIO.Services

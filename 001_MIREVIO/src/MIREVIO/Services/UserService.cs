@@ -65,7 +65,7 @@ namespace MIREVIO.Services
             return await response.Content.ReadFromJsonAsync<RegisterResponse>();
         }
 
-        public async Task<ResponseStaus?> UpdateUser(Model.Models.User.UpdateUser updateUser, OperationSetup operationSetup)
+        public async Task<ResponseStaus?> UpdateUser(Model.Models.User.UpdateUser updateUser, OperationSetup operationSetup = null)
         {
             // The operationSetup parameter is not used in this request.
             var response = await _httpClient.PostAsJsonAsync("api/User/UpdateUser", updateUser);

@@ -1,3 +1,4 @@
+using OrderDetails = MIREVIO.Model.Models.ShiftPayment.OrderDetails;
 using Blazored.LocalStorage;
 using Blazored.SessionStorage;
 using Blazored.Toast.Services;

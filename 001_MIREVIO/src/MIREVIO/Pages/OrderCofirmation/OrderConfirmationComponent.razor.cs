@@ -1,3 +1,4 @@
+using CouponInfo = MIREVIO.Model.Models.Promotions.CouponInfo;
 using Blazored.LocalStorage;
 using Blazored.SessionStorage;
 using MIREVIO.Components;
