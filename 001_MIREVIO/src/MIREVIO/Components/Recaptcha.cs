@@ -35,7 +35,7 @@ namespace MIREVIO.Components
             if (firstRender)
             {
                 selfReference = DotNetObjectReference.Create(this);
-                widgetId = await JsRuntime.InvokeAsync<int>("recaptchaRender", element, SiteKey, selfReference);
+                widgetId = await JsRuntime.InvokeAsync<int>("recaptchaRender", selfReference, element, SiteKey);
             }
         }
 
@@ -47,7 +47,7 @@ namespace MIREVIO.Components
 
         public async Task<string> GetResponseAsync()
         {
-            return await JsRuntime.InvokeAsync<string>("grecaptcha.getResponse", widgetId);
+            return await JsRuntime.InvokeAsync<string>("recaptchaGetResponse", widgetId);
         }
 
         public void Dispose() => selfReference?.Dispose();
