@@ -114,6 +114,17 @@ namespace MirevioApi
             };
         }
 
+        // Whether an order for this store-local time can be taken: the store is on and the time lies
+        // in that day's window (or in the previous day's, past midnight).
+        public bool CanOrderAt(DateTime when, bool delivery)
+        {
+            return setup.OnOffSwitch != "0" && new[] { when.Date, when.Date.AddDays(-1) }.Any(day =>
+            {
+                var window = Window(day, delivery);
+                return window != null && when >= day + window.Value.Start && when < day + window.Value.End;
+            });
+        }
+
         // Before the end of a window that ran past midnight, the business day is still yesterday.
         DateTime BusinessDate()
         {

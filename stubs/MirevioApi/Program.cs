@@ -25,6 +25,7 @@ builder.Services.AddCors(options => options.AddDefaultPolicy(policy => policy.Al
 
 var app = builder.Build();
 var data = new StoreData(app.Configuration, root);
+var members = new Members(data);
 
 app.UseCors();
 #if HOST_CLIENT
@@ -52,6 +53,7 @@ foreach (var environment in new[] { "Development", "Production" })
 app.MapSetupApi(data);
 app.MapMenuApi(data);
 app.MapDeliveryApi(data);
+app.MapCartApi(data, members);
 
 // An api path the stand-in does not serve is a 404, never the client's index page.
 app.Map("api/{**rest}", () => Results.NotFound());

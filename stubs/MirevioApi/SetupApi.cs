@@ -16,7 +16,7 @@ namespace MirevioApi
             {
                 var setupNode = data.SetupNode(request);
                 var setup = setupNode.Deserialize<OperationSetup>(StoreData.Json);
-                var now = ProcessTimeCalc.StoreNow(app.Configuration, setup);
+                var now = data.Now(setup);
                 var times = new ProcessTimeCalc(setup, data.Read<StoreRules>("StoreRules"), data.Read<Holidays>("Holidays"), now).Compute();
                 times.MenuUpdate = StoreData.Stamp(data.ReadText("Menu"));
                 times.OperationUpdate = StoreData.Stamp(setupNode.ToJsonString());
@@ -33,7 +33,7 @@ namespace MirevioApi
             // Closed dates from today on, as the client's date picker writes them (MM/dd/yyyy).
             app.MapGet("api/OperationSetup/GetStoreHoliday", (HttpRequest request) =>
             {
-                var today = ProcessTimeCalc.StoreNow(app.Configuration, data.Setup(request)).Date;
+                var today = data.Now(data.Setup(request)).Date;
                 var dates = ProcessTimeCalc.HolidayDates(data.Read<Holidays>("Holidays"))
                     .Where(d => d >= today).OrderBy(d => d)
                     .Select(d => d.ToString("MM/dd/yyyy", CultureInfo.InvariantCulture)).ToList();

@@ -83,6 +83,8 @@ namespace MirevioApi
 
         public OperationSetup Setup(HttpRequest request) => SetupNode(request).Deserialize<OperationSetup>(Json);
 
+        public DateTime Now(OperationSetup setup) => ProcessTimeCalc.StoreNow(config, setup);
+
         // A short hash of a data set's JSON: the client refetches a cached set when it changes.
         public static string Stamp(string text)
         {
