@@ -5,7 +5,8 @@
 // http://localhost:{IPPort} (default 5081) "/" echoes the caller's address as jsonip.com would.
 // Settings (command line --Name=value or environment Name=value): Port, IPPort, StoreNow (a fixed
 // store clock, e.g. 2026-06-02T14:05), Store__<OperationSetup property> (e.g. Store__OnOffSwitch=0,
-// Store__BlockUI=1) overriding Data/OperationSetup.json, StubRoot (folder holding Data/).
+// Store__BlockUI=1) overriding Data/OperationSetup.json, Outbox (folder for the mails, default
+// outbox/ here), StubRoot (folder holding Data/).
 using System.Reflection;
 using MIREVIO.Model.Models.ShiftPayment;
 using Microsoft.Extensions.FileProviders;
@@ -21,11 +22,13 @@ builder.WebHost.UseUrls("http://localhost:" + port, "http://localhost:" + ipPort
 // The client's files come from its project's build output (static web assets), in every environment.
 builder.WebHost.UseStaticWebAssets();
 #endif
+builder.Logging.AddFilter("Microsoft.AspNetCore", LogLevel.Warning);
 builder.Services.AddCors(options => options.AddDefaultPolicy(policy => policy.AllowAnyOrigin().AllowAnyHeader().AllowAnyMethod()));
 
 var app = builder.Build();
 var data = new StoreData(app.Configuration, root);
 var members = new Members(data);
+var outbox = new Outbox(app.Configuration["Outbox"] ?? Path.Combine(root, "outbox"));
 
 app.UseCors();
 #if HOST_CLIENT
@@ -40,7 +43,7 @@ app.MapGet("/", (HttpContext context) =>
 {
     var address = context.Connection.RemoteIpAddress;
     var ip = address == null ? "" : (address.IsIPv4MappedToIPv6 ? address.MapToIPv4() : address).ToString();
-    return Results.Json(new IPAddress { IP = ip, GeoIP = "not available from the stand-in", APIHelp = "stubs/MirevioApi/Program.cs" }, StoreData.Json);
+    return StoreData.Reply(new IPAddress { IP = ip, GeoIP = "not available from the stand-in", APIHelp = "stubs/MirevioApi/Program.cs" });
 }).RequireHost("*:" + ipPort);
 
 // The client reads these after its own appsettings.json: they point its "IP" client at the port above.
@@ -54,6 +57,7 @@ app.MapSetupApi(data);
 app.MapMenuApi(data);
 app.MapDeliveryApi(data);
 app.MapCartApi(data, members);
+app.MapUserApi(data, members, outbox);
 
 // An api path the stand-in does not serve is a 404, never the client's index page.
 app.Map("api/{**rest}", () => Results.NotFound());
