@@ -1,7 +1,8 @@
 // Stand-in for the MIREVIO backend API (not in the source): prices items and whole orders from the
 // menu (Data/Menu.json). Pricing rules of the stand-in:
 // - an item costs its price row for the order type (Curbside as TakeOut, Hotel as Delivery), size,
-//   crust and period, OptionCount "0"; a half-and-half pizza costs half of each half's price;
+//   crust and period (a blank one holds for all), OptionCount "0"; a half-and-half pizza costs half
+//   of each half's price;
 // - each chosen option of a multiple-choice category costs the item's OptionCount "1" row per
 //   portion (Lite/Side/Normal 1, Extra/Double 2, Triple 3), less one portion when the option is
 //   included in the item; on one half it costs half; single-choice categories (sauce, cheese) are free;
@@ -95,7 +96,7 @@ public class Pricing
     // The item's price row (itemPrice) or its per-option row, for the line's size, crust and period.
     static Price Row(Item item, string type, OptionItem line, bool itemPrice)
     {
-        return MenuApi.Prices(item).FirstOrDefault(p => p.OrderType == type
+        return MenuApi.Prices(item).FirstOrDefault(p => (string.IsNullOrEmpty(p.OrderType) || p.OrderType == type)
             && (string.IsNullOrEmpty(p.Size) || p.Size == line.Size)
             && (string.IsNullOrEmpty(p.Crust) || p.Crust == line.Crust)
             && (string.IsNullOrEmpty(p.Period) || p.Period == line.OrderPeriod)

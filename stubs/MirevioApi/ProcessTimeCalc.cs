@@ -9,7 +9,7 @@ namespace MirevioApi;
 
 // Server-only store rules (Data/StoreRules.json): prep minutes per order type (Curbside as
 // TakeOut, Hotel as Delivery), slot step, how many days ahead one may order, checkout time-out
-// minutes and the delivery charge.
+// minutes, the delivery charge, and the guests a reservation slot holds and one table may have.
 public class StoreRules
 {
     public string DineIn { get; set; } = "15";
@@ -19,6 +19,8 @@ public class StoreRules
     public int LaterDays { get; set; } = 7;
     public int CheckoutTimeOut { get; set; } = 30;
     public string DeliveryCharge { get; set; } = "0.00";
+    public int ReservationSeats { get; set; } = 40;
+    public int ReservationMaxGuests { get; set; } = 12;
 }
 
 public class ProcessTimeCalc

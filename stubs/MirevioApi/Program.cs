@@ -58,6 +58,7 @@ app.MapMenuApi(data);
 app.MapDeliveryApi(data);
 app.MapCartApi(data, members);
 app.MapUserApi(data, members, outbox);
+app.MapReservationApi(data);
 
 // An api path the stand-in does not serve is a 404, never the client's index page.
 app.Map("api/{**rest}", () => Results.NotFound());
