@@ -22,10 +22,9 @@ public static class CartApi
 {
     record SavedOrder(SaveOrderResponse Response, Order Order, DateTime Placed, int PrepMinutes);
 
-    static readonly List<SavedOrder> Orders = new List<SavedOrder>();
-
     public static void MapCartApi(this WebApplication app, StoreData data, Members members)
     {
+        var orders = new List<SavedOrder>();
         app.MapPost("api/ItemPrice/GetItemPrice", (OptionItem line) =>
         {
             var pricing = new Pricing(data.Read<MenuSetup>("Menu"), MenuApi.NotAvailable(data));
@@ -36,15 +35,15 @@ public static class CartApi
 
         app.MapPost("api/Cart/V2/AddToCartWeb", (Order order, HttpRequest request) => StoreData.Reply(Price(data, members, order ?? new Order(), request)));
 
-        app.MapPost("api/SaveOrder/V2/SaveOrderWeb", (SaveOrderCustomMetaData body, HttpRequest request) => StoreData.Reply(Save(data, members, body?.customerOrder, request)));
+        app.MapPost("api/SaveOrder/V2/SaveOrderWeb", (SaveOrderCustomMetaData body, HttpRequest request) => StoreData.Reply(Save(data, members, orders, body?.customerOrder, request)));
 
         // Received, in preparation, ready (or out for delivery), completed, as the prep time passes.
         app.MapGet("api/SaveOrder/OrderStatus", (int orderStatusTransactionId) =>
         {
             SavedOrder saved;
-            lock (Orders)
+            lock (orders)
             {
-                saved = Orders.FirstOrDefault(o => o.Response.DBTransactionId == orderStatusTransactionId);
+                saved = orders.FirstOrDefault(o => o.Response.DBTransactionId == orderStatusTransactionId);
             }
             if (saved == null)
             {
@@ -200,16 +199,16 @@ public static class CartApi
     }
 
     // Places an order: priced and checked here (never the client's totals), numbered and kept.
-    static SaveOrderResponse Save(StoreData data, Members members, Order order, HttpRequest request)
+    static SaveOrderResponse Save(StoreData data, Members members, List<SavedOrder> orders, Order order, HttpRequest request)
     {
         SaveOrderResponse Refuse(string reason) => new SaveOrderResponse { Status = "Fail", Reason = reason, OrderRefNumber = order?.OrderRefNumber };
         if ((order?.MenuItemCustomizations?.Count ?? 0) == 0 || string.IsNullOrEmpty(order.OrderType))
         {
             return Refuse((order?.MenuItemCustomizations?.Count ?? 0) == 0 ? "Your cart is empty." : "Please choose an order type.");
         }
-        lock (Orders)
+        lock (orders)
         {
-            var same = Orders.FirstOrDefault(o => !string.IsNullOrEmpty(order.OrderRefNumber) && o.Order.OrderRefNumber == order.OrderRefNumber);
+            var same = orders.FirstOrDefault(o => !string.IsNullOrEmpty(order.OrderRefNumber) && o.Order.OrderRefNumber == order.OrderRefNumber);
             if (same != null)
             {
                 return same.Response;
@@ -235,22 +234,22 @@ public static class CartApi
         var fee = Math.Round(total * StoreData.Amount(setup.ExtraFeeRate) / 100m, 2);
         var rules = data.Read<StoreRules>("StoreRules");
         int.TryParse(Pricing.PriceType(order.OrderType) == "Delivery" ? rules.Delivery : order.OrderType == "DineIn" ? rules.DineIn : rules.TakeOut, out var prep);
-        lock (Orders)
+        lock (orders)
         {
             var response = new SaveOrderResponse
             {
                 Status = "Success", Reason = "", OrderRefNumber = order.OrderRefNumber, SelectedpaymentType = payment,
                 // The store customer: as sent, or found or made from the phone and e-mail ("0", "-1").
                 CustomerId = order.CustomerId is null or "" or "0" or "-1" ? members.CustomerId(order.CustomerPhoneNumber, order.CustomerEmail) : order.CustomerId,
-                OrderNumber = (1001 + Orders.Count).ToString(CultureInfo.InvariantCulture),
-                DBTransactionId = 501 + Orders.Count,
+                OrderNumber = (1001 + orders.Count).ToString(CultureInfo.InvariantCulture),
+                DBTransactionId = 501 + orders.Count,
                 SubTotal = cart.SubTotal, DiscountAmount = cart.DiscountAmount, PointDiscount = cart.PointDiscount, TaxTotal = cart.TaxAmount,
                 AddedCharges = cart.ExtraCharges, TipTotal = cart.TipAmount, ExtraFee = StoreData.Money(fee), OrderTotal = StoreData.Money(total + fee),
                 LoyaltyPoints = ((int)order.MenuItemCustomizations.Sum(c => c.LoyaltyPoints)).ToString(CultureInfo.InvariantCulture),
                 CofToken = order.SaveToken == "1" ? order.CofToken : null, Last4Digits = order.Last4Digits,
             };
             Redeem(members, order);
-            Orders.Add(new SavedOrder(response, order, DateTime.Now, prep));
+            orders.Add(new SavedOrder(response, order, DateTime.Now, prep));
             return response;
         }
     }

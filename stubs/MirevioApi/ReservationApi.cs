@@ -10,11 +10,11 @@ namespace MirevioApi;
 
 public static class ReservationApi
 {
-    static readonly Dictionary<string, int> Booked = new Dictionary<string, int>();
-    static int confirmations;
-
     public static void MapReservationApi(this WebApplication app, StoreData data)
     {
+        // Guests booked per slot id.
+        var booked = new Dictionary<string, int>();
+        int confirmations = 0;
         // The free slots from an hour before to an hour after the time asked for.
         app.MapPost("api/Reservation/GetReservationSlots", (ReservationRequestData request, HttpRequest http) =>
         {
@@ -26,9 +26,9 @@ public static class ReservationApi
             for (int step = -2; problem == null && step <= 2; step++)
             {
                 var slot = asked.Value.AddMinutes(30 * step);
-                lock (Booked)
+                lock (booked)
                 {
-                    if (slot > now && clock.CanOrderAt(slot, false) && Booked.GetValueOrDefault(Id(slot)) + guests <= rules.ReservationSeats)
+                    if (slot > now && clock.CanOrderAt(slot, false) && booked.GetValueOrDefault(Id(slot)) + guests <= rules.ReservationSeats)
                     {
                         slots.SlotList.Add(new Slot { Date = slot.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture), Time = slot.ToString("HHmm", CultureInfo.InvariantCulture), SlotID = Id(slot), Alternate = step == 0 ? "0" : "1" });
                     }
@@ -45,14 +45,14 @@ public static class ReservationApi
             int.TryParse(booking?.NoGuests, out var guests);
             var problem = Problem(slot, guests, rules, now) ?? (clock.CanOrderAt(slot.Value, false) ? null : "The restaurant is closed at that time.")
                 ?? (string.IsNullOrWhiteSpace(booking.GuestName) || string.IsNullOrWhiteSpace(booking.PhoneNo) ? "Please give your name and phone number." : null);
-            lock (Booked)
+            lock (booked)
             {
-                problem ??= Booked.GetValueOrDefault(Id(slot.Value)) + guests > rules.ReservationSeats ? "That time is no longer free. Please choose another time." : null;
+                problem ??= booked.GetValueOrDefault(Id(slot.Value)) + guests > rules.ReservationSeats ? "That time is no longer free. Please choose another time." : null;
                 if (problem != null)
                 {
                     return StoreData.Reply(new RequestReservationResponse { Reservation = new Reservation { Status = "Fail", Reason = problem } });
                 }
-                Booked[Id(slot.Value)] = Booked.GetValueOrDefault(Id(slot.Value)) + guests;
+                booked[Id(slot.Value)] = booked.GetValueOrDefault(Id(slot.Value)) + guests;
                 var confirmation = new Confirmation { Number = "RES-" + ++confirmations, Date = slot.Value.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture), Time = slot.Value.ToString("HHmm", CultureInfo.InvariantCulture) };
                 return StoreData.Reply(new RequestReservationResponse { Reservation = new Reservation { Status = "Success", Reason = "", Confirmation = confirmation } });
             }

@@ -24,11 +24,10 @@ public static class UserApi
         public string Code;
     }
 
-    // Sign-ups waiting for their activation code and password resets waiting for theirs, by session id.
-    static readonly Dictionary<string, Pending> Sessions = new Dictionary<string, Pending>();
-
     public static void MapUserApi(this WebApplication app, StoreData data, Members members, Outbox outbox)
     {
+        // Sign-ups waiting for their activation code and password resets waiting for theirs, by session id.
+        var sessions = new Dictionary<string, Pending>();
         app.MapPost("api/User/Login", ([FromBody] string body) =>
         {
             var fields = Decode(body, 3);
@@ -48,12 +47,12 @@ public static class UserApi
         app.MapPost("api/User/Register", ([FromBody] string body) =>
         {
             var f = Decode(body, 11);
-            lock (Sessions)
+            lock (sessions)
             {
-                Sessions.TryGetValue(f[6], out var pending);
+                sessions.TryGetValue(f[6], out var pending);
                 if (pending != null && f[5] != "" && f[5] == pending.Code)
                 {
-                    Sessions.Remove(f[6]);
+                    sessions.Remove(f[6]);
                     var record = AddMember(members, pending.Fields);
                     return StoreData.Reply(new RegisterResponse { action = "verify", status = "success", message = "Your account is active.", session_id = f[6], member = record.Member });
                 }
@@ -76,8 +75,8 @@ public static class UserApi
                     return StoreData.Reply(new RegisterResponse { action = "register", status = "fail", message = problem });
                 }
                 var session = NewId();
-                Sessions[session] = new Pending { Fields = f, Email = f[1].Trim(), Code = NewCode() };
-                outbox.Send(f[1].Trim(), "Your activation code", "Welcome to " + data.ReadNode("OperationSetup")["Name"] + "! Your activation code is " + Sessions[session].Code + ".");
+                sessions[session] = new Pending { Fields = f, Email = f[1].Trim(), Code = NewCode() };
+                outbox.Send(f[1].Trim(), "Your activation code", "Welcome to " + data.ReadNode("OperationSetup")["Name"] + "! Your activation code is " + sessions[session].Code + ".");
                 return StoreData.Reply(new RegisterResponse { action = "register", status = "success", message = "An activation code has been sent to " + f[1].Trim() + ".", session_id = session });
             }
         });
@@ -90,10 +89,10 @@ public static class UserApi
                 return StoreData.Reply(new ForgotPasswordResponse { status = "fail", message = "No account was found for this e-mail address." });
             }
             var session = NewId();
-            lock (Sessions)
+            lock (sessions)
             {
-                Sessions[session] = new Pending { Email = record.Member.Email, Code = NewCode() };
-                outbox.Send(record.Member.Email, "Reset your password", "Your password reset code is " + Sessions[session].Code + ".");
+                sessions[session] = new Pending { Email = record.Member.Email, Code = NewCode() };
+                outbox.Send(record.Member.Email, "Reset your password", "Your password reset code is " + sessions[session].Code + ".");
             }
             return StoreData.Reply(new ForgotPasswordResponse { status = "success", session_id = session, message = "A reset code has been sent to " + record.Member.Email + "." });
         });
@@ -102,9 +101,9 @@ public static class UserApi
         app.MapPost("api/User/ResetPassword", ([FromBody] string body) =>
         {
             var f = Decode(body, 4);
-            lock (Sessions)
+            lock (sessions)
             {
-                Sessions.TryGetValue(f[1], out var pending);
+                sessions.TryGetValue(f[1], out var pending);
                 var record = members.ByEmail(f[0]);
                 if (pending == null || record == null || !string.Equals(pending.Email, f[0].Trim(), StringComparison.OrdinalIgnoreCase) || pending.Code != f[3].Trim())
                 {
@@ -114,7 +113,7 @@ public static class UserApi
                 {
                     return StoreData.Reply(new ForgotPasswordResponse { status = "fail", message = "The password must have at least 6 characters." });
                 }
-                Sessions.Remove(f[1]);
+                sessions.Remove(f[1]);
                 record.PasswordSha256 = Members.Hash(f[2]);
                 return StoreData.Reply(new ForgotPasswordResponse { status = "success", message = "Your password has been changed. Please log in." });
             }
