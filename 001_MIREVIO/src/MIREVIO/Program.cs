@@ -26,39 +26,7 @@ namespace MIREVIO
             // so the client always gets an absolute URI; a non-empty value that is not an absolute
             // URI throws here at startup.
             string url = !string.IsNullOrWhiteSpace(BalzorApiURl) ? BalzorApiURl : builder.HostEnvironment.BaseAddress;
-            // Services resolve this client by the name "balzorapi", so renaming it here breaks
-            // every lookup that uses that name.
-            builder.Services.AddHttpClient("balzorapi", client => client.BaseAddress = new Uri(url));
-            builder.Services.AddScoped(sp => new HttpClient { BaseAddress = new Uri(url) });
-          
-            builder.Services.AddBlazoredSessionStorage();
-            builder.Services.AddBlazoredLocalStorage();
-            builder.Services.AddBlazoredToast();
-            builder.Services.AddScoped<IMenuService, MenuService>();
-            builder.Services.AddScoped<IOperationSetupService, OperationSetupService>();
-            builder.Services.AddScoped<IPromotionService, PromotionService>();
-            builder.Services.AddScoped<IProcessTimeService, ProcessTimeService>();
-            builder.Services.AddScoped<IItemPriceService, ItemPriceService>();
-            builder.Services.AddScoped<ICartService, CartService>();
-            builder.Services.AddScoped<IAmazonS3Service, AmazonS3Service>();
-            builder.Services.AddScoped<IUserService, UserService>();
-            builder.Services.AddScoped<ISaveOrderService, SaveOrderService>();
-            builder.Services.AddScoped<IMailService, MailService>();
-            builder.Services.AddScoped<ILocalSetupDataService,LocalSetupDataService>();
-            builder.Services.AddScoped<ISuggestSellService, SuggestiveSellService>();
-            builder.Services.AddScoped<IDeliverySetupService, DeliverySetupService>();
-            builder.Services.AddScoped<IShiftPaymentService, ShiftPaymentService>();
-            builder.Services.AddScoped<ILoyaltyServerService, LoyaltyServerService>();
-            builder.Services.AddScoped<IReservationService, ReservationService>();
-
-            builder.Services.AddHttpClient("IP", options =>
-                {
-                    // The "IPSource" setting may point the look-up at another service.
-                    options.BaseAddress = new Uri(builder.Configuration["IPSource"] ?? "https://jsonip.com");
-                });
-            // Registered without a base address, so callers of "CustomURL" must pass absolute
-            // URIs.
-            builder.Services.AddHttpClient("CustomURL");
+            ConfigureServices(builder.Services, builder.Configuration, url);
 
             // Only Error and above are logged, so warnings and information from the services and
             // the framework are dropped.
@@ -66,6 +34,46 @@ namespace MIREVIO
             await builder.Build().RunAsync();
 
           
+        }
+
+        /// <summary>
+        /// The app's services; "url" is the backend's base address.
+        /// </summary>
+        public static void ConfigureServices(IServiceCollection services, Microsoft.Extensions.Configuration.IConfiguration configuration, string url)
+        {
+            // Services resolve this client by the name "balzorapi", so renaming it here breaks
+            // every lookup that uses that name.
+            services.AddHttpClient("balzorapi", client => client.BaseAddress = new Uri(url));
+            services.AddScoped(sp => new HttpClient { BaseAddress = new Uri(url) });
+          
+            services.AddBlazoredSessionStorage();
+            services.AddBlazoredLocalStorage();
+            services.AddBlazoredToast();
+            services.AddScoped<IMenuService, MenuService>();
+            services.AddScoped<IOperationSetupService, OperationSetupService>();
+            services.AddScoped<IPromotionService, PromotionService>();
+            services.AddScoped<IProcessTimeService, ProcessTimeService>();
+            services.AddScoped<IItemPriceService, ItemPriceService>();
+            services.AddScoped<ICartService, CartService>();
+            services.AddScoped<IAmazonS3Service, AmazonS3Service>();
+            services.AddScoped<IUserService, UserService>();
+            services.AddScoped<ISaveOrderService, SaveOrderService>();
+            services.AddScoped<IMailService, MailService>();
+            services.AddScoped<ILocalSetupDataService,LocalSetupDataService>();
+            services.AddScoped<ISuggestSellService, SuggestiveSellService>();
+            services.AddScoped<IDeliverySetupService, DeliverySetupService>();
+            services.AddScoped<IShiftPaymentService, ShiftPaymentService>();
+            services.AddScoped<ILoyaltyServerService, LoyaltyServerService>();
+            services.AddScoped<IReservationService, ReservationService>();
+
+            services.AddHttpClient("IP", options =>
+                {
+                    // The "IPSource" setting may point the look-up at another service.
+                    options.BaseAddress = new Uri(configuration["IPSource"] ?? "https://jsonip.com");
+                });
+            // Registered without a base address, so callers of "CustomURL" must pass absolute
+            // URIs.
+            services.AddHttpClient("CustomURL");
         }
     }
 }
