@@ -1,18 +1,77 @@
+using Blazored.SessionStorage;
 using Bunit;
+using Microsoft.AspNetCore.Components;
+using MIREVIO.Model.Models.CustomerOrder;
+using MIREVIO.Service.Abstractions;
 using Index = MIREVIO.Pages.Index;
 
 namespace MIREVIO.Tests
 {
+    /// <summary>
+    /// The menu page (jobs J1, J2, J22) as a new visitor sees it, against the backend stand-in.
+    /// </summary>
     public class MenuPageTests
     {
+        private static readonly TimeSpan Wait = TimeSpan.FromSeconds(20);
+
+        private static IRenderedComponent<Index> OpenMenu(TestSite site, string path = "/", string orderType = null)
+        {
+            if (orderType != null)
+            {
+                var order = new CustomerOrder { OrderType = orderType };
+                site.Get<ISessionStorageService>().SetItemAsync("CustomerOrder", site.Get<ICartService>().GetCustomerOrderserializeObj(order));
+            }
+            site.Get<NavigationManager>().NavigateTo(path);
+            var page = site.Context.Render<Index>();
+            page.WaitForAssertion(() => Assert.Contains("Build Your Own Pizza", page.Markup), Wait);
+            return page;
+        }
+
+        private static string Card(IRenderedComponent<Index> page, string itemName) =>
+            page.FindAll(".product-box").Select(e => e.TextContent).Single(t => t.Contains(itemName));
+
         [Fact]
-        public void MenuPageShowsTheStoreAndItsMenu()
+        public void MenuShowsTheStoreItsCategoriesItemsAndPrices()
         {
             using var site = new TestSite();
-            var page = site.Context.Render<Index>();
-            page.WaitForAssertion(() => Assert.Contains("Build Your Own Pizza", page.Markup), TimeSpan.FromSeconds(20));
+            var page = OpenMenu(site);
+            Assert.Contains("Mirevio Pizza Kitchen", page.Markup);
+            Assert.Contains("217-555-0123", page.Markup);
             Assert.Contains("Drinks", page.Markup);
-            Assert.Contains("Starting at $", page.Markup);
+            Assert.Contains("Starting at $10.00", Card(page, "Build Your Own Pizza"));
+            Assert.Contains("Not Available", Card(page, "Fresh Lemonade"));
+            Assert.DoesNotContain("Not Available", Card(page, "Soda"));
+            Assert.Contains("Change Order Type", page.Markup);
+        }
+
+        [Fact]
+        public void ViewOnlyMenuHasNoOrderingControls()
+        {
+            using var site = new TestSite();
+            var page = OpenMenu(site, "/displaymenu");
+            Assert.Contains("Starting at $10.00", page.Markup);
+            Assert.DoesNotContain("Change Order Type", page.Markup);
+            Assert.DoesNotContain("Add to cart", page.Markup);
+        }
+
+        [Fact]
+        public void CategoryNotOfferedForTheOrderTypeIsNotAvailable()
+        {
+            using var site = new TestSite();
+            var page = OpenMenu(site, orderType: "Curbside");
+            page.WaitForAssertion(() => Assert.Contains("Not Available", Card(page, "Pepperoni Pizza")), Wait);
+            Assert.DoesNotContain("Not Available", Card(page, "Soda"));
+        }
+
+        [Theory]
+        [InlineData("Store:OnOffSwitch", "0", "/out-of-service")]
+        [InlineData("Store:BlockUI", "1", "/blockUI")]
+        public void StoreSwitchesSendTheVisitorAway(string setting, string value, string target)
+        {
+            using var site = new TestSite((setting, value));
+            var navigation = site.Get<NavigationManager>();
+            site.Context.Render<Index>();
+            Assert.True(SpinWait.SpinUntil(() => navigation.Uri.EndsWith(target), Wait), navigation.Uri);
         }
     }
 }

@@ -25,7 +25,9 @@ namespace MIREVIO.Tests
                 }
             });
             Context.JSInterop.Mode = JSRuntimeMode.Loose;
-            Context.JSInterop.AddInvocationHandler(new BrowserStorage(Context.JSInterop));
+            var storage = new Dictionary<string, string>();
+            Context.JSInterop.AddInvocationHandler(new StorageWrites(storage));
+            Context.JSInterop.AddInvocationHandler(new StorageReads(storage));
             var configuration = new ConfigurationBuilder().Build();
             MIREVIO.Program.ConfigureServices(Context.Services, configuration, Api.Server.BaseAddress.ToString());
             Context.Services.AddHttpClient("balzorapi").ConfigurePrimaryHttpMessageHandler(() => Api.Server.CreateHandler());
@@ -41,29 +43,46 @@ namespace MIREVIO.Tests
         }
 
         /// <summary>
-        /// Answers localStorage.getItem and sessionStorage.getItem from the setItem and removeItem
-        /// calls made before, in order.
+        /// The browser's localStorage and sessionStorage: setItem and removeItem calls write to a
+        /// dictionary, getItem calls read from it.
         /// </summary>
-        private sealed class BrowserStorage : JSRuntimeInvocationHandlerBase<string>
+        private sealed class StorageWrites : JSRuntimeInvocationHandler
         {
-            private readonly BunitJSInterop jsInterop;
+            private readonly Dictionary<string, string> items;
 
-            public BrowserStorage(BunitJSInterop jsInterop)
+            public StorageWrites(Dictionary<string, string> items)
+                : base(invocation => invocation.Identifier.EndsWith("Storage.setItem") || invocation.Identifier.EndsWith("Storage.removeItem"), false)
+            {
+                this.items = items;
+            }
+
+            protected override Task<Microsoft.JSInterop.Infrastructure.IJSVoidResult> HandleAsync(JSRuntimeInvocation invocation)
+            {
+                var key = invocation.Identifier.Split('.')[0] + ":" + invocation.Arguments[0];
+                if (invocation.Identifier.EndsWith(".setItem"))
+                {
+                    items[key] = (string)invocation.Arguments[1];
+                }
+                else
+                {
+                    items.Remove(key);
+                }
+                return Task.FromResult<Microsoft.JSInterop.Infrastructure.IJSVoidResult>(null);
+            }
+        }
+
+        private sealed class StorageReads : JSRuntimeInvocationHandlerBase<string>
+        {
+            private readonly Dictionary<string, string> items;
+
+            public StorageReads(Dictionary<string, string> items)
                 : base(invocation => invocation.Identifier.EndsWith("Storage.getItem"), false)
             {
-                this.jsInterop = jsInterop;
+                this.items = items;
             }
 
-            protected override Task<string> HandleAsync(JSRuntimeInvocation invocation)
-            {
-                var storage = invocation.Identifier.Split('.')[0];
-                string value = null;
-                foreach (var call in jsInterop.Invocations.Where(i => i.Identifier.StartsWith(storage + ".") && Equals(i.Arguments[0], invocation.Arguments[0])))
-                {
-                    value = call.Identifier.EndsWith(".setItem") ? (string)call.Arguments[1] : call.Identifier.EndsWith(".removeItem") ? null : value;
-                }
-                return Task.FromResult(value);
-            }
+            protected override Task<string> HandleAsync(JSRuntimeInvocation invocation) =>
+                Task.FromResult(items.GetValueOrDefault(invocation.Identifier.Split('.')[0] + ":" + invocation.Arguments[0]));
         }
     }
 }
