@@ -232,7 +232,10 @@ namespace MIREVIO.Model.Models.Menu
         /// </summary>
         public int? HalfMoonSelectedSection { get; set; } = null;
         public string SelectedOptionType { get; set; }
-        public string HalfMoonSelection { get; set; }
+        /// <summary>
+        /// "0" until the option is put on a half moon, so the dialog lists it for the whole pizza.
+        /// </summary>
+        public string HalfMoonSelection { get; set; } = "0";
         public string AllowToSectionEighty { get; set; }
         public bool IsEveryItemOnEntirePizza { get; set; }
     }
