@@ -90,6 +90,7 @@ public partial class LoginComponent : ComponentBase
         }
         ToasterSuccess = "";
         showBackdrop = true;
+        StateHasChanged();
     }
     public void Hide()
     {
@@ -97,6 +98,7 @@ public partial class LoginComponent : ComponentBase
         modelshow = "";
         display = "none";
         showBackdrop = false;
+        StateHasChanged();
     }
 
     /// <summary>
