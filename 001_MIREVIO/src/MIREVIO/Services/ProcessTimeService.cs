@@ -41,14 +41,10 @@ namespace MIREVIO.Services
                 {
                     // The range keeps its first day only, so a third day with the same hours
                     // widens "Mon - Tue" to "Mon - Wed".
-                    if (dayofWeek.Contains("-"))
-                    {
-                        dayofWeek = dayofWeek.Substring(0, 3);
-                    }
-                    modifiedHour = dayofWeek + " - " + item.Day.Substring(0, 3);
-                    // This replaces every occurrence of the day prefix in the output text, not
-                    // just the last one added.
-                    result = result.Replace(dayofWeek, modifiedHour);
+                    modifiedHour = dayofWeek.Substring(0, 3) + " - " + item.Day.Substring(0, 3);
+                    // The previous range, the last one added to the output text, is the one widened.
+                    int rangeStart = result.LastIndexOf(dayofWeek);
+                    result = result.Remove(rangeStart, dayofWeek.Length).Insert(rangeStart, modifiedHour);
                     dayofWeek = modifiedHour;
                 }
                 Checkhr = Convert24To12HourFormate(item.Hours);
