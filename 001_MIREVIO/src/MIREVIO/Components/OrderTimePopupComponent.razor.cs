@@ -485,9 +485,8 @@ namespace MIREVIO.Components
 
             CustomerOrder.OrderDate = date;
             time_list = menuService.GetAllWorkingTimes(CustomerOrder.OrderDate, OperationSetup, CustomerOrder, ProcessTime);
-            // Stored in 12-hour form, unlike the Later path's 24-hour form; "05:30 PM" becomes
-            // "05:30" and then displays as "05:30 AM".
-            CustomerOrder.OrderTime = Convert.ToDateTime(time_list.FirstOrDefault()).ToString("hh:mm");
+            // Stored in 24-hour form, as the Later path stores it; "05:30 PM" becomes "17:30".
+            CustomerOrder.OrderTime = Convert.ToDateTime(time_list.FirstOrDefault()).ToString("HH:mm");
             selectedOrderTime = Convert.ToDateTime(CustomerOrder.OrderTime).ToString("hh:mm tt");
             StateHasChanged();
         }
