@@ -197,7 +197,11 @@ namespace MIREVIO.Model.Models.Menu
         /// The dialog lists categories in this order: single selections first.
         /// </summary>
         public int DisplayOrder => TypeOFOptionOrderNumber;
-        public int? HalfMoonSelectedSection { get; set; }
+        /// <summary>
+        /// The half the category's options belong to: its section (a new recipe on a half
+        /// replaces that half's categories).
+        /// </summary>
+        public int? HalfMoonSelectedSection => Section;
         public string SelectedOptions { get; set; }
         public string SelectedOptionOptions { get; set; }
         /// <summary>

@@ -948,9 +948,8 @@ __builder.AddAttribute(378, "class", "choose-item-form-grp whole-choose-item act
 __builder.OpenElement(379, "div");
 __builder.AddAttribute(380, "class", "section-group");
 __builder.OpenElement(381, "img");
-// The half image changes with the active half, not with this section. So both halves show the same
-// picture at any moment.
-__builder.AddAttribute(382, "src", halfAndHalfAccordian == 1 ? "images/half-pizza.svg" : "images/half-pizza-1.svg");
+// Each half shows its own half picture, chosen by this section.
+__builder.AddAttribute(382, "src", section == 1 ? "images/half-pizza.svg" : "images/half-pizza-1.svg");
 __builder.CloseElement();
 __builder.CloseElement();
 __builder.AddMarkupContent(383, @"
