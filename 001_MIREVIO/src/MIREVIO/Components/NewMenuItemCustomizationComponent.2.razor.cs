@@ -21,7 +21,13 @@ namespace MIREVIO.Components
     {
         #region Event
 
-        public async Task<bool> AddToCart(ValidateCouponOption? couponOption = null, bool isDirectlyAddTocart = false, UserReward? userReward = null, int itempoints = 0, string strPointItemPrice = "0.00", string couponCateryId = "", int numberOfOptions = 0, string itemSize = "", bool isPalmTwistItemPoint = false)
+        /// <summary>
+        /// The menu page's add of an item with nothing to choose: built from the order's item and
+        /// put straight into the cart.
+        /// </summary>
+        public Task<bool> AddToCart() => AddToCart(null, true);
+
+        public async Task<bool> AddToCart(ValidateCouponOption? couponOption, bool isDirectlyAddTocart = false, UserReward? userReward = null, int itempoints = 0, string strPointItemPrice = "0.00", string couponCateryId = "", int numberOfOptions = 0, string itemSize = "", bool isPalmTwistItemPoint = false)
         {
             bool isAddedToCartSuccess = false;
             // While a nested option-as-item dialog is open, this call finishes that nested item
