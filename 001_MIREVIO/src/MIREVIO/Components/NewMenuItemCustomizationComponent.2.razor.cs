@@ -246,8 +246,9 @@ namespace MIREVIO.Components
                                                 .SelectMany(x => x.CustomizeMenuCategoryOptionsList.Where(y => y.Selected == true))
                                                 .ToList();
                                             // Selections are compared only after the counts match;
-                                            // an item whose selected-option count differs is never
-                                            // merged and the next candidate is tried.
+                                            // an item whose selected-option count differs (none
+                                            // selected included, below) is never merged and the
+                                            // next candidate is tried.
                                             if (newCustomizeMenuCategoryOptions.Count != oldCustomizeMenuCategoryOptions.Count)
                                                 continue;
                                             else if (oldCustomizeMenuCategoryOptions.Count(x => newCustomizeMenuCategoryOptions.Any(z => z.OptionId == x.OptionId && z.HalfMoonSelectedSection == x.HalfMoonSelectedSection && z.IncludedInItem == x.IncludedInItem
@@ -277,7 +278,7 @@ namespace MIREVIO.Components
                                             break;
                                         }
                                         else
-                                            add = false;
+                                            add = customizeMenuModel.CustomizeMenuOptions.Any(x => x.CustomizeMenuCategoryOptionsList.Any(y => y.Selected == true));
 
                                         if (add)
                                             continue;
