@@ -502,12 +502,8 @@ namespace MIREVIO.Components
             if (customizeMenuModel != null)
             {
                 var specialInstructions = await JsRuntime.InvokeAsync<string[]>("getMultipleSelectionValues", $"#{ModelId}_{customizeMenuModel.MenuItemId}");
-                // An empty selection leaves the saved instructions unchanged, so clearing every
-                // instruction does not clear them here.
-                if (specialInstructions.Any())
-                {
-                    customizeMenuModel.SpecialInstructions = string.Join(",", specialInstructions);
-                }
+                // An empty selection clears the saved instructions.
+                customizeMenuModel.SpecialInstructions = string.Join(",", specialInstructions);
             }
         }
         public void ActiveHalfAndHalfAccordian(int section)
