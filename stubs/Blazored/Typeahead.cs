@@ -24,7 +24,7 @@ namespace Blazored.Typeahead
         private async Task Search(ChangeEventArgs e)
         {
             searchText = e.Value?.ToString() ?? "";
-            results = string.IsNullOrWhiteSpace(searchText) ? new List<TItem>() : (await SearchMethod(searchText)).ToList();
+            results = string.IsNullOrWhiteSpace(searchText) ? new List<TItem>() : (await SearchMethod(searchText))?.ToList() ?? new List<TItem>();
         }
 
         private async Task Select(TItem item)
