@@ -710,7 +710,7 @@ namespace MIREVIO.Components
             await SetCustomerSessionObj();
             await RefreshOrderDateTimeUser.InvokeAsync(true);
 
-            if (CallFrom == "MenuItem" || CallFrom == "Coupon" || CallFrom == "Reward")
+            if (CallFrom == "MenuItem" || CallFrom == "Coupon" || CallFrom == "Reward" || CallFrom == "Header")
             {
                 if (!string.IsNullOrEmpty(CustomerOrder.OrderType))
                 {
