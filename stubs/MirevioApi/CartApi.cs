@@ -225,7 +225,7 @@ public static class CartApi
         var problem = cart.Status == "Fail" ? cart.Reason
             : !string.IsNullOrEmpty(cart.MinimumDelivery) && StoreData.Amount(cart.SubTotal) < StoreData.Amount(cart.MinimumDelivery) ? "The minimum order for delivery is $" + cart.MinimumDelivery + "."
             : !allowed.Contains(payment) ? "The restaurant does not take " + payment + " payments."
-            : payment is "Charge" or "GiftCard" && string.IsNullOrEmpty(order.CCTransID) && string.IsNullOrEmpty(order.CofToken) ? "The card payment was not completed. Please try again or choose another payment type." : null;
+            : payment is "Charge" or "GiftCard" ? request.HttpContext.RequestServices.GetRequiredService<CardProcessor>().Charge(order) : null;
         if (problem != null)
         {
             return Refuse(problem);

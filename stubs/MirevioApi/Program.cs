@@ -8,6 +8,7 @@
 // Store__BlockUI=1) overriding Data/OperationSetup.json, Outbox (folder for the mails, default
 // outbox/ here), StubRoot (folder holding Data/).
 using System.Reflection;
+using System.Text.Json.Nodes;
 using MIREVIO.Model.Models.ShiftPayment;
 using Microsoft.Extensions.FileProviders;
 using MirevioApi;
@@ -23,6 +24,7 @@ builder.WebHost.UseUrls("http://localhost:" + port, "http://localhost:" + ipPort
 builder.WebHost.UseStaticWebAssets();
 #endif
 builder.Logging.AddFilter("Microsoft.AspNetCore", LogLevel.Warning);
+builder.Services.AddSingleton<CardProcessor>();
 builder.Services.AddCors(options => options.AddDefaultPolicy(policy => policy.AllowAnyOrigin().AllowAnyHeader().AllowAnyMethod()));
 
 var app = builder.Build();
@@ -46,12 +48,15 @@ app.MapGet("/", (HttpContext context) =>
     return StoreData.Reply(new IPAddress { IP = ip, GeoIP = "not available from the stand-in", APIHelp = "stubs/MirevioApi/Program.cs" });
 }).RequireHost("*:" + ipPort);
 
-// The client reads these after its own appsettings.json: they point its "IP" client at the port above.
-foreach (var environment in new[] { "Development", "Production" })
+// The client reads only the settings files its build lists: its own appsettings.json is served with
+// IPSource added, which points its "IP" client at the port above.
+app.MapGet("/appsettings.json", (HttpRequest request) =>
 {
-    app.MapGet("/appsettings." + environment + ".json", (HttpRequest request) =>
-        Results.Json(new Dictionary<string, string> { ["IPSource"] = request.Scheme + "://" + request.Host.Host + ":" + ipPort }));
-}
+    var file = app.Environment.WebRootFileProvider.GetFileInfo("appsettings.json");
+    var settings = file.Exists ? JsonNode.Parse(file.CreateReadStream()).AsObject() : new JsonObject();
+    settings["IPSource"] = request.Scheme + "://" + request.Host.Host + ":" + ipPort;
+    return Results.Text(settings.ToJsonString(), "application/json");
+});
 
 app.MapSetupApi(data);
 app.MapMenuApi(data);
@@ -59,6 +64,7 @@ app.MapDeliveryApi(data);
 app.MapCartApi(data, members);
 app.MapUserApi(data, members, outbox);
 app.MapReservationApi(data);
+app.MapPaymentApi(data, app.Services.GetRequiredService<CardProcessor>());
 
 // An api path the stand-in does not serve is a 404, never the client's index page.
 app.Map("api/{**rest}", () => Results.NotFound());
