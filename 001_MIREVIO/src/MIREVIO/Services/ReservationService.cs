@@ -146,6 +146,10 @@ namespace MIREVIO.Services
                             {
                                 opt.Normal = 1;
                             }
+                            if (option.SelectedOptionType == "Lite")
+                            {
+                                opt.Lite = 1;
+                            }
                             // When the item has an option-as-menu-item, every option copies the
                             // same item-level sub-options list, so each option carries the full
                             // set.
@@ -168,9 +172,6 @@ namespace MIREVIO.Services
                                         optionOption.Side = optnOption.SelectedOptionType == "Side" ? 1 : 0;
                                         optionOption.Double = optnOption.SelectedOptionType == "Double" ? 1 : 0;
                                         optionOption.Triple = optnOption.SelectedOptionType == "Triple" ? 1 : 0;
-                                        // Lite is only checked at this sub-option level. A
-                                        // top-level option of type "Lite" gets none of the type
-                                        // flags.
                                         optionOption.Lite = optnOption.SelectedOptionType == "Lite" ? 1 : 0;
                                         optionOption.Remove = optnOption.SelectedOptionType == "Remove" ? "1" : "0";
                                         optionOptions.Add(optionOption);
