@@ -530,11 +530,12 @@ namespace MIREVIO.Components
         /// <summary>
         /// Due time 0 and period 1000 ms, so the first check runs at once and then every second.
         /// The callback runs off the render thread, so InvokeAsync brings RefreshPrice and
-        /// StateHasChanged back onto the component's dispatcher. Each call creates a new Timer and
-        /// overwrites the field.
+        /// StateHasChanged back onto the component's dispatcher. Each call replaces the running
+        /// Timer.
         /// </summary>
         public void CallPricingReloadTimer()
         {
+            priceTimer?.Dispose();
             priceTimer = new Timer(_ => InvokeAsync(async () => { await RefreshPrice(); StateHasChanged(); }), null, 0, 1000);
         }
 
@@ -566,7 +567,15 @@ namespace MIREVIO.Components
                         return;
                     }
 
+                    string pricedMenuModelStr = JsonConvert.SerializeObject(customizeMenuModel);
                     ItemPriceResponse? itemprice = await itemPriceService.GetItemPrice(optionItem);
+                    // A choice made while this price was asked for makes the answer stale: it is
+                    // dropped, and the next tick prices the last choice.
+                    if (JsonConvert.SerializeObject(customizeMenuModel) != pricedMenuModelStr)
+                    {
+                        CallPricingReloadTimer();
+                        return;
+                    }
                     if (itemprice is null)
                     {
                         showPriceLoader = false;
