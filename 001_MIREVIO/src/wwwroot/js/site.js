@@ -270,13 +270,14 @@
   };
 
   /* checkout payment */
-  // Shows the chosen type's panel and tells CheckOut (static SetPaymentType).
+  // Shows the chosen type's panel, tells CheckOut (static SetPaymentType). Datacap goes as "Charge":
+  // CheckOut hides "place order" for card types, but with Datacap that button gets the token and orders.
   window.onPaymentType = function (type) {
     var t = String(type || '').toLowerCase(), card = /^(datacap|mercury|shift4|card)$/.test(t);
     $('#credit-card-method, #paymentoption').toggle(card);
     $('#gift-card-method').toggle(t === 'giftcard');
     if (!card) $('#placeorder').show();
-    DotNet.invokeMethodAsync(ASSEMBLY, 'SetPaymentType', type);
+    DotNet.invokeMethodAsync(ASSEMBLY, 'SetPaymentType', t === 'datacap' ? 'Charge' : type);
   };
   window.onCreditCardSelect = function () {
     $('#gift-card-method').hide();
