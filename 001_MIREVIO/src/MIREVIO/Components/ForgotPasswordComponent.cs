@@ -188,6 +188,7 @@ namespace MIREVIO.Components
             modelshow = "modal-open-overflow";
             display = "block";
             showBackdrop = true;
+            StateHasChanged();
         }
 
         /// <summary>
@@ -202,6 +203,7 @@ namespace MIREVIO.Components
             sendBtnShow = true;
             showLoader = false;
             showBackdrop = false;
+            StateHasChanged();
         }
 
         public void MouseIn()

@@ -603,6 +603,7 @@ namespace MIREVIO.Components
                 // null deserialization result hides it.
                 isLoyaltyExistsForStore = operationSetupModel != null && operationSetupModel.LoyaltyExists == "1";
             }
+            StateHasChanged();
         }
 
         /// <summary>
@@ -618,6 +619,7 @@ namespace MIREVIO.Components
             registerBtnShow = true;
             showLoader = false;
             showBackdrop = false;
+            StateHasChanged();
         }
 
         /// <summary>

@@ -337,6 +337,7 @@ namespace MIREVIO.Components
             toastService!.ShowInfo("Please check mail for password reset Activation Code", "Activation Code");
 
             showBackdrop = true;
+            StateHasChanged();
         }
 
         /// <summary>
@@ -351,6 +352,7 @@ namespace MIREVIO.Components
             resetPasswordBtnShow = true;
             showLoader = false;
             showBackdrop = false;
+            StateHasChanged();
         }
 
         /// <summary>
