@@ -4,7 +4,7 @@
 // the third-party script stand-ins under /thirdparty, and the built Blazor client itself. On
 // http://localhost:{IPPort} (default 5081) "/" echoes the caller's address as jsonip.com would.
 // Settings (command line --Name=value or environment Name=value): Port, IPPort, StoreNow (a fixed
-// store clock, e.g. 2026-06-02T14:05), Store__<OperationSetup property> (e.g. Store__OnOffSwitch=0,
+// store clock, e.g. 2026-06-02T14:05), Store__<OperationSetup property> (environment; --Store:<property>= on the command line; e.g. Store__OnOffSwitch=0,
 // Store__BlockUI=1) overriding Data/OperationSetup.json, Outbox (folder for the mails, default
 // outbox/ here), StubRoot (folder holding Data/).
 using System.Reflection;
