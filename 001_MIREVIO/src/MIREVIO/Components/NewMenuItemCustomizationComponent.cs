@@ -613,6 +613,8 @@ __builder.AddAttribute(250, "href", "javascript:;");
 __builder.AddAttribute(251, "class", "remove-icon");
 __builder.AddAttribute(252, "onclick", Microsoft.AspNetCore.Components.EventCallback.Factory.Create<Microsoft.AspNetCore.Components.Web.MouseEventArgs>(this, 
                                                      () => { RemoveOption(item, childItem); }));
+// The option box around it selects on click, so the remove click stops here.
+__builder.AddEventStopPropagationAttribute(252, "onclick", true);
 __builder.AddContent(253, "x");
 __builder.CloseElement();
 }
@@ -1526,6 +1528,8 @@ __builder.AddAttribute(585, "href", "javascript:;");
 __builder.AddAttribute(586, "class", "remove-icon");
 __builder.AddAttribute(587, "onclick", Microsoft.AspNetCore.Components.EventCallback.Factory.Create<Microsoft.AspNetCore.Components.Web.MouseEventArgs>(this, 
                                                      () => { RemoveOption(item, childItem); }));
+// The option box around it selects on click, so the remove click stops here.
+__builder.AddEventStopPropagationAttribute(587, "onclick", true);
 __builder.AddContent(588, "x");
 __builder.CloseElement();
 }
