@@ -180,6 +180,20 @@ namespace MIREVIO.Tests
         }
 
         [Fact]
+        public async Task SearchingTheToppingsListsOnlyTheMatches()
+        {
+            using var site = new TestSite();
+            var order = new CustomerOrder { OrderType = "TakeOut", MenuItemId = "101", MenuCategoryId = "10" };
+            var popup = await OpenItem(site, order, "10.00");
+            await popup.InvokeAsync(() => popup.FindAll(".content-title").First(h => h.TextContent.Contains("Toppings")).Click());
+
+            await popup.InvokeAsync(() => popup.Find("input[type=search]").Input("pine"));
+
+            popup.WaitForAssertion(() => Assert.Equal(new[] { "Pineapple" }, popup.FindAll(".set").Last(s => s.QuerySelector(".content-title").TextContent.Contains("Toppings"))
+                .QuerySelectorAll(".choose-options-box h6").Select(h => h.TextContent)), Wait);
+        }
+
+        [Fact]
         public async Task InstructionsWithASpecialCharacterAreRefused()
         {
             using var site = new TestSite();

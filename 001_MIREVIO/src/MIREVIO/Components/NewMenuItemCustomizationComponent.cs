@@ -453,8 +453,8 @@ __builder.AddAttribute(190, "class", "set-content");
 __builder.AddAttribute(191, "style", "display : " + (( activeAccordian == item.DisplayOptionCategoryName || !item.IsCollaspeCategoryAccordian ) ? "block":"none"));
 
 // Here an option is included when its HalfMoonSelection is empty or "0". The per-section list
-// further down accepts only "0".
-foreach ( var childItem in item.CustomizeMenuCategoryOptionsList.Where(a => string.IsNullOrEmpty(a.HalfMoonSelection) || a.HalfMoonSelection == "0") ) 
+// further down accepts only "0". Both list only the options the search box leaves shown.
+foreach ( var childItem in item.CustomizeMenuCategoryOptionsList.Where(a => (string.IsNullOrEmpty(a.HalfMoonSelection) || a.HalfMoonSelection == "0") && a.IsShow) ) 
 {
 
 // The half-moon layout needs both the flag and a PizzaBaseId. Otherwise the option falls back to
@@ -1063,7 +1063,7 @@ __builder.AddAttribute(428, "style", "display : " + (( activeAccordian == item.D
 
 // Only options whose HalfMoonSelection is exactly "0" are listed. A null or empty value is
 // excluded here, unlike in the whole-pizza list above.
-foreach ( var childItem in item.CustomizeMenuCategoryOptionsList.Where(a => a.HalfMoonSelection == "0") ) 
+foreach ( var childItem in item.CustomizeMenuCategoryOptionsList.Where(a => a.HalfMoonSelection == "0" && a.IsShow) ) 
 {
 
 if ( isHalfMoonOptionDisplay && !string.IsNullOrEmpty(customizeMenuModel.PizzaBaseId) ) {__builder.OpenElement(429, "div");
