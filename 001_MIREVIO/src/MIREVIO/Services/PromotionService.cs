@@ -156,12 +156,11 @@ namespace MIREVIO.Services
                 }
 
                 // A slot with NumberOfOptions and Quantity above 1 is split into single-quantity
-                // slots, because each covered item picks its own options. The loop also shrinks
-                // Quantity, so with Quantity 4 the condition is checked as 1<4, 2<3, 3<2: only two
-                // copies are made and the original keeps Quantity 2, not 1.
+                // slots, because each covered item picks its own options: Quantity 4 gives three
+                // copies and the original, which keeps Quantity 1.
                 if (!string.IsNullOrEmpty(coupon1.NumberOfOptions) && coupon1.Quantity > 1)
                 {
-                    for (var x = 1; x < coupon1.Quantity; x++)
+                    for (int x = 1, quantity = coupon1.Quantity; x < quantity; x++)
                     {
                         coupon1.Quantity = coupon1.Quantity - 1;
                         var coupon1New = new ValidateCouponOption();
