@@ -112,20 +112,24 @@ public static class CartApi
         var rewards = members.Rewards(order.LoyaltyCardId);
         var coupons = data.Read<CouponInfo>("Promotions").Coupon ?? new List<Coupon>();
         decimal couponDiscount = 0, orderDiscount = 0;
+        var units = finals.Select((price, i) => price / Math.Max(1, lines[i].Quantity)).ToList();
+        var uses = new int[lines.Count];
         foreach (var applied in (order.CouponInfo?.Coupon ?? new List<OrderCoupon>()).DistinctBy(a => (a.CouponCode, a.CouponGuid)))
         {
             var coupon = coupons.FirstOrDefault(c => c.CouponId == applied.CouponCode);
             var covered = coupon == null || !Pricing.Offered(coupon, order.OrderType, when)
-                || applied.IsRewardApplied && !rewards.Any(r => r.Id == coupon.CouponId && r.RewardType == 2 && !r.IsRedeemed) ? null : Covered(pricing, coupon, applied, lines);
+                || applied.IsRewardApplied && !rewards.Any(r => r.Id == coupon.CouponId && r.RewardType == 2 && !r.IsRedeemed) ? null : Covered(pricing, coupon, applied, lines, uses);
             if (covered == null)
             {
                 continue;
             }
-            var off = Pricing.Discount(coupon, covered.Count == 0 ? finals.Sum() : covered.Sum(i => finals[i]));
+            // An item coupon covers one of each of its items, even where a line holds more.
+            var off = Pricing.Discount(coupon, covered.Count == 0 ? finals.Sum() : covered.Sum(i => Math.Min(units[i], finals[i])));
             couponDiscount += off;
             orderDiscount += covered.Count == 0 ? off : 0;
             foreach (var i in covered)
             {
+                uses[i]++;
                 var take = Math.Min(off, finals[i]);
                 finals[i] -= take;
                 off -= take;
@@ -163,12 +167,18 @@ public static class CartApi
     }
 
     // The lines a coupon covers: none (empty) for an order coupon, its tagged lines, or for a promo
-    // code the first lines that meet its requirements; null when its requirements are not met.
-    static List<int> Covered(Pricing pricing, Coupon coupon, OrderCoupon applied, List<CustomizeMenuModel> lines)
+    // code the first lines that meet its requirements; null when its requirements are not met. The
+    // same coupon applied again may have raised the quantity of its earlier lines instead of adding
+    // its own: it shares those lines while they hold more items than coupons (uses).
+    static List<int> Covered(Pricing pricing, Coupon coupon, OrderCoupon applied, List<CustomizeMenuModel> lines, int[] uses)
     {
         int count = int.TryParse(coupon.NumberOfItemsCovered, out var n) ? n : 0;
         var all = Enumerable.Range(0, lines.Count);
         var tagged = all.Where(i => lines[i].CouponId == coupon.CouponId && (applied.CouponGuid == Guid.Empty || lines[i].CouponGuid == applied.CouponGuid)).ToList();
+        if (tagged.Count == 0)
+        {
+            tagged = all.Where(i => lines[i].CouponId == coupon.CouponId && uses[i] < lines[i].Quantity).ToList();
+        }
         if (count == 0 || tagged.Count > 0)
         {
             return count == 0 ? new List<int>() : tagged.All(i => Enumerable.Range(1, count).Any(r => pricing.Meets(coupon, r, lines[i]))) ? tagged : null;

@@ -7,7 +7,7 @@
 //   portion (Lite/Side/Normal 1, Extra/Double 2, Triple 3), less one portion when the option is
 //   included in the item; on one half it costs half; single-choice categories (sauce, cheese) are free;
 // - coupons: FIX DISCOUNT (amount off), FIX PERCENTAGE (percent off), FIXED PRICE (items for a price)
-//   on the items tagged with the coupon, on the items that meet its requirements (promo code), or on
+//   on the items tagged with the coupon (one of each), on the items that meet its requirements (promo code), or on
 //   the whole order when it covers no items;
 // - tax per item from its TaxRates (percent) after discounts; the delivery charge of
 //   Data/StoreRules.json for Delivery and Hotel.

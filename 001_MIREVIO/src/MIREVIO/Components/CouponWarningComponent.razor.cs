@@ -993,11 +993,12 @@ namespace MIREVIO.Components
                     }
 
 
-                    bool isNewCouponItemNotExists = true;
+                    var mergedCouponItems = new List<CustomizeMenuModel>();
                     if (couponOrderSessionObj.MenuItemCustomizations != null && couponOrderSessionObj.MenuItemCustomizations.Count > 0)
                     {
                         foreach (var customizeMenuModel in couponOrderSessionObj.MenuItemCustomizations)
                         {
+                            bool isNewCouponItemNotExists = true;
                             // Looks in the stored order for lines that match a pending coupon line
                             // on category, item, menu type, coupon and size/crust, so a repeat
                             // selection raises a quantity instead of adding a second line.
@@ -1089,15 +1090,17 @@ namespace MIREVIO.Components
                                     break;
                                 }
                             }
+                            if (!isNewCouponItemNotExists)
+                            {
+                                mergedCouponItems.Add(customizeMenuModel);
+                            }
                         }
                     }
 
 
 
-                    // The pending lines are appended as new lines only when no merge happened. A
-                    // single merge sets the flag to false for the whole batch, so the other
-                    // pending lines are neither appended nor counted as a coupon.
-                    if (isNewCouponItemNotExists)
+                    // A pending line that merged into a stored line only raised its quantity; the
+                    // other pending lines are appended, and a real coupon is counted each time.
                     {
                         // Lines already in the order that only partly satisfied this coupon are
                         // marked complete, and their CouponGuid is reused so the new lines join
@@ -1118,7 +1121,7 @@ namespace MIREVIO.Components
                         {
                             s.CouponGuid = CouponGuid;
                         });
-                        customerOrder.MenuItemCustomizations.AddRange(couponOrderSessionObj.MenuItemCustomizations);
+                        customerOrder.MenuItemCustomizations.AddRange(couponOrderSessionObj.MenuItemCustomizations.Except(mergedCouponItems));
 
                         customerOrder.IsCouponOrder = false;
                         // Only a real coupon increases NumOfCoupons and records the coupon code.
