@@ -709,6 +709,8 @@ namespace MIREVIO.Components
 
         private void IncreaseQuantity() => ItemQuantityClick(true, false);
 
-        private Task AddToOrder() => AddToCart(validateCouponOption);
+        // The coupon option shown stays in validateCouponOption; handing it to AddToCart would
+        // rebuild the item and lose the choices made in the dialog.
+        private Task AddToOrder() => AddToCart();
     }
 }
