@@ -78,7 +78,7 @@ namespace MIREVIO.Components
 
         [Inject] private IToastService toastService { get; set; }
 
-        public List<Item> pointCouponCategoryItems { get; set; }
+        public List<Item> pointCouponCategoryItems { get; set; } = new List<Item>();
 
         protected override void BuildRenderTree(RenderTreeBuilder builder)
         {
