@@ -720,6 +720,6 @@ namespace MIREVIO.Components
 
         // The coupon option shown stays in validateCouponOption; handing it to AddToCart would
         // rebuild the item and lose the choices made in the dialog.
-        private Task AddToOrder() => AddToCart();
+        private Task AddToOrder() => AddToCart(null);
     }
 }
