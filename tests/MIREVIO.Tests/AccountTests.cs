@@ -29,14 +29,6 @@ namespace MIREVIO.Tests
             return new TestSite(settings.Append(("Outbox", outbox)).ToArray());
         }
 
-        private static IRenderedComponent<Index> OpenMenu(TestSite site)
-        {
-            site.Get<NavigationManager>().NavigateTo("/");
-            var page = site.Context.Render<Index>();
-            page.WaitForAssertion(() => Assert.Contains("Build Your Own Pizza", page.Markup), Wait);
-            return page;
-        }
-
         private static void HeaderMenu(IRenderedComponent<Index> page, string choice)
         {
             page.Find(".user--nametxt").Click();
@@ -77,7 +69,7 @@ namespace MIREVIO.Tests
         public void LoginFromTheHeaderShowsTheMembersNameAndLoadsTheirRewards()
         {
             using var site = NewSite(out _);
-            var page = OpenMenu(site);
+            var page = site.OpenMenu();
             LogIn(page, "pat@example.test", "secret1");
             page.WaitForAssertion(() => Assert.Equal("Pat Doe", HeaderName(page)), Wait);
             Assert.Equal("L1001", Stored(site, "LoginMemberId"));
@@ -88,7 +80,7 @@ namespace MIREVIO.Tests
         public void LogoutForgetsTheMemberAndReloadsTheMenu()
         {
             using var site = NewSite(out _);
-            var page = OpenMenu(site);
+            var page = site.OpenMenu();
             LogIn(page, "pat@example.test", "secret1");
             page.WaitForAssertion(() => Assert.Equal("Pat Doe", HeaderName(page)), Wait);
             HeaderMenu(page, "Logout");
@@ -102,7 +94,7 @@ namespace MIREVIO.Tests
         public async Task RegisterMailsACodeWhoseEntryCreatesTheMemberAndLogsThemIn()
         {
             using var site = NewSite(out var outbox);
-            var page = OpenMenu(site);
+            var page = site.OpenMenu();
             HeaderMenu(page, "Register");
             var form = Shown<RegisterComponent>(page);
             form.Find("[data-testid=register-name]").Change("Sam Rivera");
@@ -124,7 +116,7 @@ namespace MIREVIO.Tests
         public async Task ForgotPasswordMailsACodeThatSetsANewPassword()
         {
             using var site = NewSite(out var outbox);
-            var page = OpenMenu(site);
+            var page = site.OpenMenu();
             HeaderMenu(page, "Login");
             Shown<LoginComponent>(page).Find("[data-testid=forgot-pass-btn-click]").Click();
             var forgot = Shown<ForgotPasswordComponent>(page);
@@ -146,7 +138,7 @@ namespace MIREVIO.Tests
         public async Task ProfileUpdateRemovesTheSavedCardAndJoiningLoyaltyOpensAnAccount()
         {
             using var site = NewSite(out _, ("Store:CardOnFile", "1"));
-            var page = OpenMenu(site);
+            var page = site.OpenMenu();
             LogIn(page, "kim@example.test", "secret2");
             page.WaitForAssertion(() => Assert.Equal("Kim Lee", HeaderName(page)), Wait);
             var profile = site.Context.Render<Editprofile>();

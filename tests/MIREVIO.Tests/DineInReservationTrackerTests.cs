@@ -19,9 +19,6 @@ namespace MIREVIO.Tests
     {
         private static readonly TimeSpan Wait = TimeSpan.FromSeconds(20);
 
-        private static CustomerOrder StoredOrder(TestSite site) =>
-            site.Get<ICartService>().GetCustomerOrderDeserializeObj(site.Get<ISessionStorageService>().GetItemAsync<string>("CustomerOrder").Result);
-
         [Fact]
         public void QrCodeStartsATableOrderThatKeepsTheTableNumber()
         {
@@ -38,8 +35,8 @@ namespace MIREVIO.Tests
             page.Find("input[placeholder='Enter table number']").KeyDown(new KeyboardEventArgs { Key = "7" });
             page.Find("[data-testid=table-detail-save-btn-click]").Click();
 
-            page.WaitForAssertion(() => Assert.Equal("7", StoredOrder(site).TableNo), Wait);
-            var order = StoredOrder(site);
+            page.WaitForAssertion(() => Assert.Equal("7", site.StoredOrder().TableNo), Wait);
+            var order = site.StoredOrder();
             Assert.Equal(("DineIn", "ASAP", "7", true), (order.OrderType, order.OrderWhen, order.TableNo, order.IsScanQRCode));
             Assert.DoesNotContain("data-testid=\"order-type\"", page.Markup);
         }
@@ -74,7 +71,7 @@ namespace MIREVIO.Tests
 
             var navigation = site.Get<NavigationManager>();
             page.WaitForAssertion(() => Assert.Equal(navigation.BaseUri, navigation.Uri), Wait);
-            var order = StoredOrder(site);
+            var order = site.StoredOrder();
             Assert.True(order.IsReservationOrder);
             Assert.Equal("2026-06-02_1830", order.ReservationBookedTime);
             Assert.Equal(("4", "20260602-1830", "Ann Lee"), (order.ReservationModel.NoGuests, order.ReservationModel.SlotID, order.ReservationModel.GuestName));

@@ -14,19 +14,6 @@ namespace MIREVIO.Tests
     {
         private static readonly TimeSpan Wait = TimeSpan.FromSeconds(20);
 
-        private static IRenderedComponent<Index> OpenMenu(TestSite site, string path = "/", string orderType = null)
-        {
-            if (orderType != null)
-            {
-                var order = new CustomerOrder { OrderType = orderType };
-                site.Get<ISessionStorageService>().SetItemAsync("CustomerOrder", site.Get<ICartService>().GetCustomerOrderserializeObj(order));
-            }
-            site.Get<NavigationManager>().NavigateTo(path);
-            var page = site.Context.Render<Index>();
-            page.WaitForAssertion(() => Assert.Contains("Build Your Own Pizza", page.Markup), Wait);
-            return page;
-        }
-
         private static string Card(IRenderedComponent<Index> page, string itemName) =>
             page.FindAll(".product-box").Select(e => e.TextContent).Single(t => t.Contains(itemName));
 
@@ -34,7 +21,7 @@ namespace MIREVIO.Tests
         public void MenuShowsTheStoreItsCategoriesItemsAndPrices()
         {
             using var site = new TestSite();
-            var page = OpenMenu(site);
+            var page = site.OpenMenu();
             Assert.Contains("Mirevio Pizza Kitchen", page.Markup);
             Assert.Contains("217-555-0123", page.Markup);
             Assert.Contains("Drinks", page.Markup);
@@ -48,7 +35,7 @@ namespace MIREVIO.Tests
         public void ViewOnlyMenuHasNoOrderingControls()
         {
             using var site = new TestSite();
-            var page = OpenMenu(site, "/displaymenu");
+            var page = site.OpenMenu("/displaymenu");
             Assert.Contains("Starting at $10.00", page.Markup);
             Assert.DoesNotContain("Change Order Type", page.Markup);
             Assert.DoesNotContain("Add to cart", page.Markup);
@@ -58,7 +45,7 @@ namespace MIREVIO.Tests
         public void CategoryNotOfferedForTheOrderTypeIsNotAvailable()
         {
             using var site = new TestSite();
-            var page = OpenMenu(site, orderType: "Curbside");
+            var page = site.OpenMenu(orderType: "Curbside");
             page.WaitForAssertion(() => Assert.Contains("Not Available", Card(page, "Pepperoni Pizza")), Wait);
             Assert.DoesNotContain("Not Available", Card(page, "Soda"));
         }

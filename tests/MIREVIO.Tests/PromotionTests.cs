@@ -43,9 +43,6 @@ namespace MIREVIO.Tests
             return order;
         }
 
-        private static async Task<CustomerOrder> StoredOrder(TestSite site) =>
-            site.Get<ICartService>().GetCustomerOrderDeserializeObj(await site.Get<ISessionStorageService>().GetItemAsync<string>("CustomerOrder"));
-
         /// <summary>
         /// A click inside the open dialogs: the pointer is over them first, as it is in a browser,
         /// since a click outside a dialog's content closes it.
@@ -90,7 +87,7 @@ namespace MIREVIO.Tests
                 popup.WaitForAssertion(() => Assert.Equal(added, popup.FindAll("#add_coupon_modal .set.coupon-added").Count), Wait);
             }
             await ClickInside(popup, () => popup.Find("input[value='Add To Cart']"));
-            return await StoredOrder(site);
+            return site.StoredOrder();
         }
 
         [Fact]
@@ -213,7 +210,7 @@ namespace MIREVIO.Tests
             Assert.True(SpinWait.SpinUntil(() => site.Get<ISessionStorageService>().GetItemAsync<string>("Cart").Result != null, Wait));
             var rewards = await site.Get<ILocalStorageService>().GetItemAsync<List<UserReward>>("LoginUserRewards");
             Assert.Equal(50, rewards.Single(r => r.RewardType == 3).UsedPoints);
-            var cart = await site.Get<ICartService>().AddToCart(await StoredOrder(site));
+            var cart = await site.Get<ICartService>().AddToCart(site.StoredOrder());
             Assert.Equal(("Soda", "2.00"), (Assert.Single(cart.MenuChoosedItems).MenuItemName, cart.PointDiscount));
         }
 

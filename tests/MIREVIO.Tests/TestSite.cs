@@ -1,7 +1,12 @@
+using Blazored.SessionStorage;
 using Bunit;
+using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Mvc.Testing;
 using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.DependencyInjection;
+using MIREVIO.Model.Models.CustomerOrder;
+using MIREVIO.Service.Abstractions;
+using Index = MIREVIO.Pages.Index;
 
 namespace MIREVIO.Tests
 {
@@ -35,6 +40,27 @@ namespace MIREVIO.Tests
         }
 
         public T Get<T>() => Context.Services.GetRequiredService<T>();
+
+        /// <summary>
+        /// The menu page at the given path once its items show; an order type puts a new order of
+        /// that type in the session first.
+        /// </summary>
+        public IRenderedComponent<Index> OpenMenu(string path = "/", string orderType = null)
+        {
+            if (orderType != null)
+            {
+                var order = new CustomerOrder { OrderType = orderType };
+                Get<ISessionStorageService>().SetItemAsync("CustomerOrder", Get<ICartService>().GetCustomerOrderserializeObj(order));
+            }
+            Get<NavigationManager>().NavigateTo(path);
+            var page = Context.Render<Index>();
+            page.WaitForAssertion(() => Assert.Contains("Build Your Own Pizza", page.Markup), TimeSpan.FromSeconds(20));
+            return page;
+        }
+
+        /// <summary>The order as the app keeps it in the session.</summary>
+        public CustomerOrder StoredOrder() =>
+            Get<ICartService>().GetCustomerOrderDeserializeObj(Get<ISessionStorageService>().GetItemAsync<string>("CustomerOrder").Result);
 
         public void Dispose()
         {
