@@ -118,6 +118,8 @@ namespace MIREVIO.Tests
                 .Add(c => c.ProcessTime, site.Get<IProcessTimeService>().GetProcessTime().Result).Add(c => c.CallFrom, "MenuItem").Add(c => c.ComponentUniqueId, "Index_Page"));
             await popup.InvokeAsync(() => popup.Instance.Show());
             popup.WaitForAssertion(() => Assert.Contains("Current process time 20 minutes", popup.Markup), Wait);
+            var later = popup.Find("[data-testid=later-btn-change]");
+            Assert.Equal(("Later_Index_Page", "when_Index_Page"), (later.Id, later.GetAttribute("name")));  // not shared with the page's other copies
 
             await popup.InvokeAsync(() => popup.Find("[data-testid=later-btn-change]").Change(true));
             popup.WaitForAssertion(() => Assert.NotEmpty(popup.FindAll("[data-testid=time-change] option")), Wait);
