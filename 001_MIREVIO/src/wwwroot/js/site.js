@@ -142,8 +142,9 @@
     var $el = $q(selector), today = new Date();
     today.setHours(0, 0, 0, 0);
     if ($el.data('datepicker')) $el.datepicker('destroy');
+    // In the pop-up's own .modal: the menu page renders a second <body>, and 'body' gets a dead copy.
     $el.attr('autocomplete', 'off').datepicker({
-      format: 'mm/dd/yyyy', autoclose: true, todayHighlight: true, startDate: today,
+      format: 'mm/dd/yyyy', autoclose: true, todayHighlight: true, startDate: today, container: $el.closest('.modal'),
       datesDisabled: (holidays || []).map(toDate).filter(Boolean)
     }).off('changeDate.site').on('changeDate.site', function () {
       call(dotNetRef, 'DatePickerDateChanged', $el.first().val());
