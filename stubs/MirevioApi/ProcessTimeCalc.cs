@@ -109,21 +109,23 @@ public class ProcessTimeCalc
             ShowLater = Flag(pickup && pickupDay != default),
             ShowDelivLater = Flag(delivery && deliveryDay != default),
             LaterDate = Day(laterDay),
-            LaterTime = pickupToday ?? (pickupDay != default ? FirstSlot(pickupDay, false, pickupPrep) : null) ?? "",
+            // The client reads LaterTime as the current business day's first slot, blank for none.
+            LaterTime = pickupToday ?? "",
             LaterDelivDate = Day(deliveryDay != default ? deliveryDay : laterDay),
-            LaterDelivTime = deliveryToday ?? (deliveryDay != default ? FirstSlot(deliveryDay, true, deliveryPrep) : null) ?? "",
+            LaterDelivTime = deliveryToday ?? "",
             MaxLaterDate = Day(business.AddDays(rules.LaterDays)),
         };
     }
 
     // Whether an order for this store-local time can be taken: the store is on and the time lies
-    // in that day's window (or in the previous day's, past midnight).
+    // in that day's window, closing time included as the client lists it (or in the previous
+    // day's, past midnight).
     public bool CanOrderAt(DateTime when, bool delivery)
     {
         return setup.OnOffSwitch != "0" && new[] { when.Date, when.Date.AddDays(-1) }.Any(day =>
         {
             var window = Window(day, delivery);
-            return window != null && when >= day + window.Value.Start && when < day + window.Value.End;
+            return window != null && when >= day + window.Value.Start && when <= day + window.Value.End;
         });
     }
 

@@ -131,6 +131,20 @@ namespace MIREVIO.Tests
         }
 
         [Fact]
+        public async Task LaterForTodayAfterItsLastSlotListsNoTimes()
+        {
+            using var site = new TestSite(("StoreNow", "2026-06-02T23:50"));
+            var popup = site.Context.Render<OrderTimePopupComponent>(p => p
+                .Add(c => c.CustomerOrder, new CustomerOrder { OrderType = "TakeOut", OrderWhen = "Later" }).Add(c => c.OperationSetup, site.Get<IOperationSetupService>().GetSetupDataConfig().Result)
+                .Add(c => c.ProcessTime, site.Get<IProcessTimeService>().GetProcessTime().Result).Add(c => c.CallFrom, "MenuItem").Add(c => c.ComponentUniqueId, "Index_Page"));
+            await popup.InvokeAsync(() => popup.Instance.Show());
+            popup.WaitForAssertion(() => Assert.NotEmpty(popup.FindAll("[data-testid=time-change] option")), Wait);
+
+            await popup.InvokeAsync(() => popup.Instance.DatePickerDateChanged("06/02/2026"));
+            Assert.Empty(popup.FindAll("[data-testid=time-change] option"));
+        }
+
+        [Fact]
         public async Task AnItemWithNothingToChooseGoesStraightIntoTheCart()
         {
             using var site = new TestSite();
