@@ -144,7 +144,14 @@ namespace MIREVIO.Tests
             var profile = site.Context.Render<Editprofile>();
             profile.WaitForAssertion(() => Assert.Contains("I want to remove saved credit card 4242", profile.Markup), Wait);
             Assert.Equal("Kim Lee", profile.Find(".user--nametxt label").TextContent);
+            var delete = "#" + profile.FindAll("label").Single(l => l.TextContent == "I want to delete my account").GetAttribute("for");
+            profile.Find(delete).Change(true);
+            Assert.NotEmpty(profile.FindAll("[data-testid=delete-accnt-proceed]"));
+            profile.Find(delete).Change(false);
             profile.Find("input[placeholder='Enter Name']").Change("Kim Park");
+            profile.Find("[data-testid=update-accnt]").Click();
+            profile.WaitForAssertion(() => Assert.Equal("Kim Park", Stored(site, "LoginMemberName")), Wait);
+            Assert.Contains("\"Last4Digits\":\"4242\"", Stored(site, "LoginResponseModal"));
             profile.Find("#customCheck5").Change(true);
             profile.Find("[data-testid=update-accnt]").Click();
             profile.WaitForAssertion(() => Assert.DoesNotContain("I want to remove saved credit card", profile.Markup), Wait);
@@ -222,6 +229,8 @@ namespace MIREVIO.Tests
             var users = site.Get<IUserService>();
             var signUp = new RegisterRequest { Name = "Sam Rivera", Email = "sam@example.test", Password = "sunny22", PrimaryPhoneNumber = "217-555-0199" };
             signUp.csrf_token = (await users.Register(signUp)).session_id;
+            signUp.IsResend = "true";
+            Assert.Equal("resend", (await users.Register(signUp)).action);
             signUp.OTP = "000000";
             Assert.Equal("fail", (await users.Register(signUp)).status);
             Assert.Null((await Login(site, "sam@example.test", "sunny22")).member);

@@ -220,8 +220,8 @@ namespace MIREVIO.Pages.User
                     updateUser.user.password = password;
                     updateUser.user.csrf_token = loginResponse.member.AuthToken;
                     updateUser.user.membershipId = loginResponse.member.MembershipId;
-                    // Blank card fields are sent only when removal is ticked. The same values are
-                    // then copied into the stored member by UpdateProfileApi.
+                    // Blank card fields are sent only when removal is ticked; otherwise the stored
+                    // member keeps its card.
                     if (isRemovedSaveCard)
                     {
                         updateUser.user.cofToken = string.Empty;
@@ -498,8 +498,8 @@ namespace MIREVIO.Pages.User
                     loginResponse.member.Phone_Type = updateUser.phones?.FirstOrDefault()?.phone_type ?? 3;
                     loginResponse.member.Phone_Ext = updateUser.phones?.FirstOrDefault()?.extension ?? string.Empty;
 
-                    loginResponse.member.CofToken = updateUser.user.cofToken;
-                    loginResponse.member.Last4Digits = updateUser.user.last4Digits;
+                    loginResponse.member.CofToken = updateUser.user.cofToken ?? loginResponse.member.CofToken;
+                    loginResponse.member.Last4Digits = updateUser.user.last4Digits ?? loginResponse.member.Last4Digits;
                 }
                 string loginResponseModaljson = JsonConvert.SerializeObject(loginResponse.member);
                 await localStorage.SetItemAsync("LoginResponseModal", loginResponseModaljson);
