@@ -56,7 +56,7 @@ public static class UserApi
                     var record = AddMember(members, pending.Fields);
                     return StoreData.Reply(new RegisterResponse { action = "verify", status = "success", message = "Your account is active.", session_id = f[6], member = record.Member });
                 }
-                if (pending != null && f[4] == "true")
+                if (pending != null && f[4] == "true" && f[5] == "")
                 {
                     pending.Code = NewCode();
                     outbox.Send(pending.Email, "Your activation code", "Your new activation code is " + pending.Code + ".");
