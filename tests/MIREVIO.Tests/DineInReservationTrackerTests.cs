@@ -52,9 +52,9 @@ namespace MIREVIO.Tests
         }
 
         [Fact]
-        public void ReservationPagePutsTheChosenSlotAndGuestOnTheOrder()
+        public async Task ReservationPagePutsTheChosenSlotAndGuestOnTheOrder()
         {
-            using var site = new TestSite(("StoreNow", "2026-06-02T14:05"));
+            using var site = new TestSite(("StoreNow", "2026-06-02T14:05"), ("Store:ReservationDeposit", "12.50"));
             var page = site.Context.Render<Reservations>();
             page.WaitForElement("[data-testid=find-slots]", Wait);
             page.Find("[data-testid=reservation-date]").Change("2026-06-02");
@@ -75,6 +75,13 @@ namespace MIREVIO.Tests
             Assert.True(order.IsReservationOrder);
             Assert.Equal("2026-06-02_1830", order.ReservationBookedTime);
             Assert.Equal(("4", "20260602-1830", "Ann Lee"), (order.ReservationModel.NoGuests, order.ReservationModel.SlotID, order.ReservationModel.GuestName));
+
+            var local = site.Get<Blazored.LocalStorage.ILocalStorageService>();
+            await local.SetItemAsync("CustomerId", "-1");
+            await local.SetItemAsync("OrderAsGuestModal", "{}");
+            var checkout = site.Context.Render<MIREVIO.Pages.CheckOut.CheckOut>();
+            checkout.WaitForAssertion(() => Assert.Equal(2, site.Context.JSInterop.Invocations["multipleSelectInitialize"].Count), Wait);
+            Assert.Equal("$12.50", checkout.Find("[data-testid=subtotal-amt]").TextContent);
         }
 
         [Fact]

@@ -1172,6 +1172,7 @@ namespace MIREVIO.Pages.CheckOut
         {
             if (pageLoad)
             {
+                pageLoad = false;
                 displaySpinner = true;
                 await GetCartAndCustomerObj();
                 if (!customerOrder.MenuItemCustomizations.Any() && !customerOrder.IsReservationOrder)
@@ -1211,7 +1212,6 @@ namespace MIREVIO.Pages.CheckOut
                 }
                 await GetRewards();
                 await SetOrderInstruction();
-                pageLoad = false;
                 isInit = true;
                 displaySpinner = false;
                 await GetCustomerDetailsForCustomerOrder();
