@@ -233,7 +233,7 @@ public static class CartApi
             allowed.Add("Account");
         }
         var problem = cart.Status == "Fail" ? cart.Reason
-            : !string.IsNullOrEmpty(cart.MinimumDelivery) && StoreData.Amount(cart.SubTotal) < StoreData.Amount(cart.MinimumDelivery) ? "The minimum order for delivery is $" + cart.MinimumDelivery + "."
+            : !string.IsNullOrEmpty(cart.MinimumDelivery) && StoreData.Amount(cart.Total) < StoreData.Amount(cart.MinimumDelivery) ? "The minimum order for delivery is $" + cart.MinimumDelivery + "."
             : !allowed.Contains(payment) ? "The restaurant does not take " + payment + " payments."
             : payment is "Charge" or "GiftCard" ? request.HttpContext.RequestServices.GetRequiredService<CardProcessor>().Charge(order) : null;
         if (problem != null)

@@ -163,6 +163,11 @@ namespace MIREVIO.Tests
 
             cart.WaitForAssertion(() => Assert.True(IsShown(cart, "Your order does not currently meet the Delivery minimum of $10.00.")), Wait);
             Assert.False(IsShown(cart, "Guest Information"));
+
+            // Four sodas: a subtotal of $8.00 but a total of $11.14, which the cart lets through.
+            var order = site.StoredOrder();
+            order.MenuItemCustomizations[0].Quantity = 4;
+            Assert.Equal("Success", (await site.Get<ISaveOrderService>().SaveOrder(order, new Model.Models.Cart.Cart(), "", "-1")).Status);
         }
 
         [Fact]
