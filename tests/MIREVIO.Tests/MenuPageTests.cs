@@ -48,6 +48,7 @@ namespace MIREVIO.Tests
             var page = site.OpenMenu(orderType: "Curbside");
             page.WaitForAssertion(() => Assert.Contains("Not Available", Card(page, "Pepperoni Pizza")), Wait);
             Assert.DoesNotContain("Not Available", Card(page, "Soda"));
+            Assert.DoesNotContain("Add to cart", Card(page, "Pepperoni Pizza"));
         }
 
         [Theory]

@@ -788,10 +788,7 @@ namespace MIREVIO.Components
                     }
                     bool isExcluded = IsExcluded(categoryItem.MenuItemId);
                     bool isUnavailable = isExcluded || !categoryItem.ItemAvailableForSelectedOrderType;
-                    // isOrderable is true unless the item is both excluded and unavailable for the
-                    // order type. isUnavailable is true when either condition holds, so an item
-                    // can show "Not Available" and still get ordering buttons.
-                    bool isOrderable = !isExcluded || categoryItem.ItemAvailableForSelectedOrderType;
+                    bool isOrderable = !isUnavailable;
                     builder.OpenElement(258, "div");
                     builder.AddAttribute(259, "class", "product-box " + (isUnavailable ? "unavailable-product" : ""));
                     builder.AddAttribute(260, "data-toggle", "tooltip");
@@ -984,7 +981,7 @@ namespace MIREVIO.Components
                     }
                     bool isExcluded = IsExcluded(categoryItem.ItemId);
                     bool isUnavailable = isExcluded || !categoryItem.ItemAvailableForSelectedOrderType;
-                    bool isOrderable = !isExcluded || categoryItem.ItemAvailableForSelectedOrderType;
+                    bool isOrderable = !isUnavailable;
                     builder.OpenElement(325, "div");
                     builder.AddAttribute(326, "class", "product-box " + (isUnavailable ? "unavailable-product" : ""));
                     builder.AddAttribute(327, "data-toggle", "tooltip");
