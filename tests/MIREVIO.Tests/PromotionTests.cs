@@ -187,10 +187,11 @@ namespace MIREVIO.Tests
             await site.Get<ILocalStorageService>().SetItemAsync("LoginUserRewards", rewards);
             var coupons = await site.Get<IPromotionService>().GetPromotions();
             var order = await NewOrder(site, "TakeOut");
+            var notAvailable = await site.Get<IMenuService>().NotAvailableMenuItems();
             var menuPopup = site.Context.Render<PointMenuItemCustomizationComponent>(p => p
                 .Add(c => c.MenuModel, menu).Add(c => c.OperationSetup, setup).Add(c => c.customerOrder, order)
                 .Add(c => c.CategoryItems, menu.MenuItems.Item).Add(c => c.RewardCoupons, coupons.Coupon.Where(c => !string.IsNullOrEmpty(c.RewardPoints)).ToList())
-                .Add(c => c.TotalPoints, totalPoints));
+                .Add(c => c.TotalPoints, totalPoints).Add(c => c.NotAvailableMenuItems, notAvailable));
             await menuPopup.InvokeAsync(() => menuPopup.Instance.Show(rewards.Single(r => r.RewardType == 3)));
             menuPopup.Render();
             return menuPopup;
@@ -223,6 +224,9 @@ namespace MIREVIO.Tests
             Assert.Contains("Need 80 More Points", PointsCard(menuPopup, "Pepperoni Pizza"));
             Assert.Contains("Add", PointsCard(menuPopup, "Any Drink"));
             Assert.DoesNotContain("Need", PointsCard(menuPopup, "Soda"));
+
+            await menuPopup.InvokeAsync(() => menuPopup.FindAll(".product_vert_box").Single(b => b.QuerySelector("h5").TextContent == "Any Drink").QuerySelector("a").Click());
+            menuPopup.WaitForAssertion(() => Assert.Contains(menuPopup.FindAll(".product_vert_box"), b => b.TextContent.Contains("Fresh LemonadeNot available")), Wait);
         }
     }
 }

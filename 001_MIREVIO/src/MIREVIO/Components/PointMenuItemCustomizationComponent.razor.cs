@@ -433,6 +433,7 @@ namespace MIREVIO.Components
             else
             {
                 pointCouponCategoryItems = MenuModel.MenuItems.Item.Where(x => x.ParentId == selectedCategoryItem.rewardCoupon.Item1MenuCategoryId).ToList();
+                pointCouponCategoryItems.ForEach(x => x.NotAvailable = NotAvailableMenuItems?.Item?.Any(n => n == x.MenuItemId) ?? false);
                 pointCouponMenuComponent.Show();
             }
         }
