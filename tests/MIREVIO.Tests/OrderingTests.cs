@@ -149,6 +149,27 @@ namespace MIREVIO.Tests
             await cart.InvokeAsync(() => cart.Find("[data-testid=price-info-click]").Click());
             Assert.True(IsShown(cart, "$ 4.00") && IsShown(cart, "$ 0.32"));
 
+            // Editing a line that isn't the last renumbers the lines; the cart renders while its
+            // stored copy is still being read, as in a browser.
+            var order = site.StoredOrder();
+            (order.MenuItemId, order.MenuCategoryId) = ("202", "20");
+            var coffee = await OpenItem(site, order, "3.50");
+            Assert.True(await coffee.InvokeAsync(() => coffee.Instance.AddToCart()));
+            await cart.InvokeAsync(() => cart.Instance.CartChanged(2));
+            cart.Render();
+            await cart.InvokeAsync(() => cart.Find("[data-testid=edit-btn-click]").Click());
+            var addToOrder = cart.WaitForElement(".add-order-btn:not(.disabled)", Wait);
+            var reading = true;
+            var cartRead = site.Context.JSInterop.Setup<string>("sessionStorage.getItem", i => reading && "Cart".Equals(i.Arguments[0]));
+            var adding = cart.InvokeAsync(() => addToOrder.Click());
+            cart.WaitForAssertion(() => Assert.NotEmpty(cartRead.Invocations), Wait);
+            reading = false;
+            cartRead.SetResult(null);
+            await adding;
+            cart.WaitForAssertion(() => Assert.Equal(new[] { "Cold Brew Coffee", "Soda" }, cart.FindAll(".my-order-listing h5").Select(h => h.TextContent)), Wait);
+
+            await cart.InvokeAsync(() => cart.Find("[data-testid=remove-btn-click]").Click());
+            cart.WaitForAssertion(() => Assert.Single(cart.FindAll("[data-testid=remove-btn-click]")), Wait);
             await cart.InvokeAsync(() => cart.Find("[data-testid=remove-btn-click]").Click());
             cart.WaitForAssertion(() => Assert.Contains("No items added", cart.Markup), Wait);
         }
