@@ -64,6 +64,16 @@ namespace MIREVIO.Tests
             return popup;
         }
 
+        // The menu page's order-time pop-up for this order, shown.
+        private static async Task<IRenderedComponent<OrderTimePopupComponent>> OpenTimePopup(TestSite site, CustomerOrder order)
+        {
+            var popup = site.Context.Render<OrderTimePopupComponent>(p => p
+                .Add(c => c.CustomerOrder, order).Add(c => c.OperationSetup, site.Get<IOperationSetupService>().GetSetupDataConfig().Result)
+                .Add(c => c.ProcessTime, site.Get<IProcessTimeService>().GetProcessTime().Result).Add(c => c.CallFrom, "MenuItem").Add(c => c.ComponentUniqueId, "Index_Page"));
+            await popup.InvokeAsync(() => popup.Instance.Show());
+            return popup;
+        }
+
         [Fact]
         public async Task DeliveryByZipCodeAsksForTheAddressThenGoesOnToTheTime()
         {
@@ -113,10 +123,7 @@ namespace MIREVIO.Tests
         {
             using var site = new TestSite(("StoreNow", "2026-06-02T14:05"));
             var order = new CustomerOrder { OrderType = "TakeOut" };
-            var popup = site.Context.Render<OrderTimePopupComponent>(p => p
-                .Add(c => c.CustomerOrder, order).Add(c => c.OperationSetup, site.Get<IOperationSetupService>().GetSetupDataConfig().Result)
-                .Add(c => c.ProcessTime, site.Get<IProcessTimeService>().GetProcessTime().Result).Add(c => c.CallFrom, "MenuItem").Add(c => c.ComponentUniqueId, "Index_Page"));
-            await popup.InvokeAsync(() => popup.Instance.Show());
+            var popup = await OpenTimePopup(site, order);
             popup.WaitForAssertion(() => Assert.Contains("Current process time 20 minutes", popup.Markup), Wait);
             var later = popup.Find("[data-testid=later-btn-change]");
             Assert.Equal(("Later_Index_Page", "when_Index_Page"), (later.Id, later.GetAttribute("name")));  // not shared with the page's other copies
@@ -134,10 +141,7 @@ namespace MIREVIO.Tests
         public async Task LaterForTodayAfterItsLastSlotListsNoTimes()
         {
             using var site = new TestSite(("StoreNow", "2026-06-02T23:50"));
-            var popup = site.Context.Render<OrderTimePopupComponent>(p => p
-                .Add(c => c.CustomerOrder, new CustomerOrder { OrderType = "TakeOut", OrderWhen = "Later" }).Add(c => c.OperationSetup, site.Get<IOperationSetupService>().GetSetupDataConfig().Result)
-                .Add(c => c.ProcessTime, site.Get<IProcessTimeService>().GetProcessTime().Result).Add(c => c.CallFrom, "MenuItem").Add(c => c.ComponentUniqueId, "Index_Page"));
-            await popup.InvokeAsync(() => popup.Instance.Show());
+            var popup = await OpenTimePopup(site, new CustomerOrder { OrderType = "TakeOut", OrderWhen = "Later" });
             popup.WaitForAssertion(() => Assert.NotEmpty(popup.FindAll("[data-testid=time-change] option")), Wait);
 
             await popup.InvokeAsync(() => popup.Instance.DatePickerDateChanged("06/02/2026"));
