@@ -82,7 +82,7 @@ namespace MIREVIO.Components
             string amazonURLstring = await localStorage.GetItemAsStringAsync("AmazonURL");
             amazonURL = amazonURLstring;
 
-            if (firstRender && cart == null)
+            if (firstRender)
             {
                 await GetCartAndCustomerObj();
                 StateHasChanged();
@@ -339,10 +339,9 @@ namespace MIREVIO.Components
             customerOrder.EditCartMenuItem = menuItemId;
             customerOrder.MenuItemId = menuItemId;
             customerOrder.ItemNumber = itemNumber;
-            customerOrder.MenuCategoryId = menuItemDetails.MenuCategoryId;
-
             if (menuItemDetails != null)
             {
+                customerOrder.MenuCategoryId = menuItemDetails.MenuCategoryId;
                 customerOrder.IsHalfAndHalfPizza = menuItemDetails.IsHalfAndHalfPizza;
             }
 
