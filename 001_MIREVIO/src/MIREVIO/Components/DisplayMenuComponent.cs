@@ -173,19 +173,19 @@ namespace MIREVIO.Components
             NavigationManager.NavigateTo("/reservations");
         }
         /// <summary>
-        /// Clears the reservation on the in-memory order, then replaces the object with the copy
-        /// stored in session storage under "CustomerOrder", if there is one. The stored copy is not
-        /// written back here.
+        /// Takes the copy stored in session storage under "CustomerOrder", if there is one, clears
+        /// its reservation and writes it back.
         /// </summary>
         private async Task OnCancelReservationClick()
         {
-            customerOrder.IsReservationOrder = false;
-            customerOrder.ReservationModel = new ReservationModel();
             var cartDetails = await sessionStorage.GetItemAsync<string>("CustomerOrder");
             if (!string.IsNullOrEmpty(cartDetails))
             {
                 customerOrder = cartService.GetCustomerOrderDeserializeObj(cartDetails);
             }
+            customerOrder.IsReservationOrder = false;
+            customerOrder.ReservationModel = new ReservationModel();
+            await sessionStorage.SetItemAsync("CustomerOrder", cartService.GetCustomerOrderserializeObj(customerOrder));
         }
 
         // Builds the anchor id of a category section from its display name

@@ -354,7 +354,9 @@ namespace MIREVIO.Components
             if (type == "Login")
             {
                 loginComponent.Hide();
+                var loggedInOrder = CustomerOrder;
                 await RefreshOrderDateTimeUser();
+                CustomerOrder = loggedInOrder;
                 toastService.ShowSuccess("You are successfully logged in!", "Logged In!");
                 await CustomerLoginEvent.InvokeAsync(true);
             }
@@ -472,13 +474,14 @@ namespace MIREVIO.Components
 
         private async Task OnCancelReservationClick()
         {
-            CustomerOrder.IsReservationOrder = false;
-            CustomerOrder.ReservationModel = new MIREVIO.Model.Models.Reservation.ReservationModel();
             string customerOrderObjString = await sessionStorage.GetItemAsync<string>("CustomerOrder");
             if (!string.IsNullOrEmpty(customerOrderObjString))
             {
                 CustomerOrder = cartService.GetCustomerOrderDeserializeObj(customerOrderObjString);
             }
+            CustomerOrder.IsReservationOrder = false;
+            CustomerOrder.ReservationModel = new MIREVIO.Model.Models.Reservation.ReservationModel();
+            await sessionStorage.SetItemAsync("CustomerOrder", cartService.GetCustomerOrderserializeObj(CustomerOrder));
             this.StateHasChanged();
         }
     }
