@@ -41,9 +41,9 @@ public class PointCouponMenuComponent : ComponentBase
         builder.AddAttribute(6, "style", "display:block;padding-right:17px;");
         builder.AddAttribute(7, "aria-modal", "true");
         builder.AddAttribute(8, "role", "dialog");
-        // This handler sits on the outer overlay element and nothing in the tree stops
-        // propagation, so a click anywhere inside the dialog, the Add link included, also bubbles
-        // up here and fires a null close after the item callback.
+        // This handler sits on the outer overlay element and only the Add link stops
+        // propagation, so a click anywhere else inside the dialog also bubbles up here and fires
+        // a null close.
         builder.AddAttribute(9, "onclick", closeCallback);
 
         builder.OpenElement(10, "div");
@@ -106,7 +106,7 @@ public class PointCouponMenuComponent : ComponentBase
     }
 
     /// <summary>
-    /// Every item reuses sequence numbers 40 to 70, which is allowed because the diff matches by
+    /// Every item reuses sequence numbers 40 to 71, which is allowed because the diff matches by
     /// position within the loop. The sequence numbers must stay constant per call site and must not
     /// depend on the data.
     /// </summary>
@@ -176,7 +176,8 @@ public class PointCouponMenuComponent : ComponentBase
             builder.AddAttribute(67, "data-testid", "confirmation-two-btn-click");
             builder.AddAttribute(68, "class", "btn sm-btn");
             builder.AddAttribute(69, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, () => OnConfirmationChange(categoryItem)));
-            builder.AddContent(70, "Add");
+            builder.AddEventStopPropagationAttribute(70, "onclick", true);
+            builder.AddContent(71, "Add");
             builder.CloseElement();
         }
 
