@@ -417,15 +417,15 @@ namespace MIREVIO.Components
                 // Mi is dereferenced without a check, so the coupon's Item1MenuItemId must exist
                 // in MenuModel.
                 var Mi = MenuModel.MenuItems.Item.Where(x => x.MenuItemId == selectedCategoryItem.rewardCoupon.Item1MenuItemId).FirstOrDefault();
-                var mp = Mi.ItemPrices.OriginalItemPrices.FirstOrDefault();
+                var mp = Mi.ItemPrices.OriginalItemPrices?.FirstOrDefault();
                 // When the coupon names a size, that size's price replaces the first listed price.
                 if (!string.IsNullOrWhiteSpace(selectedCategoryItem.rewardCoupon.Item1Size))
                 {
-                    mp = Mi.ItemPrices.OriginalItemPrices.Where(x => x.Size == selectedCategoryItem.rewardCoupon.Item1Size).FirstOrDefault();
+                    mp = Mi.ItemPrices.OriginalItemPrices?.Where(x => x.Size == selectedCategoryItem.rewardCoupon.Item1Size).FirstOrDefault();
                 }
-                // Whenever ItemPrices is non-null, the size price mp is used; mp is null if no
-                // size matches.
-                selectedCategoryItem.ItemPrice = Mi.ItemPrices != null ? mp.Value : Mi.ItemPrices.ItemPrice.Value;
+                // When a size price mp is found it is used; otherwise the single item price is
+                // used.
+                selectedCategoryItem.ItemPrice = mp != null ? mp.Value : Mi.ItemPrices.ItemPrice.Value;
                 selectedCategoryItem.MenuItemId = Mi.MenuItemId;
                 selectedCategoryItem.MenuCategoryId = Mi.ParentId;
                 await CalculatePointCouponDiscountPrice();
@@ -567,13 +567,13 @@ namespace MIREVIO.Components
 
             if (categoryItems != null)
             {
-                var Mip = categoryItems.ItemPrices.OriginalItemPrices.FirstOrDefault();
+                var Mip = categoryItems.ItemPrices.OriginalItemPrices?.FirstOrDefault();
                 if (!string.IsNullOrWhiteSpace(selectedCategoryItem.rewardCoupon.Item1Size))
                 {
-                    Mip = categoryItems.ItemPrices.OriginalItemPrices.Where(x => x.Size == selectedCategoryItem.rewardCoupon.Item1Size).FirstOrDefault();
+                    Mip = categoryItems.ItemPrices.OriginalItemPrices?.Where(x => x.Size == selectedCategoryItem.rewardCoupon.Item1Size).FirstOrDefault();
                 }
 
-                selectedCategoryItem.ItemPrice = categoryItems.ItemPrices != null ? Mip.Value : categoryItems.ItemPrices.ItemPrice.Value;
+                selectedCategoryItem.ItemPrice = Mip != null ? Mip.Value : categoryItems.ItemPrices.ItemPrice.Value;
                 selectedCategoryItem.MenuItemId = categoryItems.MenuItemId;
                 selectedCategoryItem.MenuCategoryId = categoryItems.ParentId;
                 await CalculatePointCouponDiscountPrice();
@@ -679,11 +679,11 @@ namespace MIREVIO.Components
             palmTwist.ItemPoints = palmTwistPoints;
 
             var parmTwistMenu=pointCategory.Where(x => x.ItemName == "Parm Twist").FirstOrDefault();
-            // The size key must match an OriginalItemPrices Size exactly; if none matches, mp is
-            // null and the lines below throw.
-            var mp = parmTwistMenu.ItemPrices.OriginalItemPrices.Where(x => x.Size == size).FirstOrDefault();
-            int points = Convert.ToInt32(parmTwistMenu.ItemPrices != null ? mp.Points : parmTwistMenu.ItemPrices.ItemPrice.Points);
-            string value = parmTwistMenu.ItemPrices != null ? mp.Value : parmTwistMenu.ItemPrices.ItemPrice.Value;
+            // The size key must match an OriginalItemPrices Size exactly; if none matches, the
+            // single item price is used.
+            var mp = parmTwistMenu.ItemPrices.OriginalItemPrices?.Where(x => x.Size == size).FirstOrDefault();
+            int points = Convert.ToInt32(mp != null ? mp.Points : parmTwistMenu.ItemPrices.ItemPrice.Points);
+            string value = mp != null ? mp.Value : parmTwistMenu.ItemPrices.ItemPrice.Value;
 
             palmTwist.ItemPoints = points;
             palmTwist.ItemPrice = value;
