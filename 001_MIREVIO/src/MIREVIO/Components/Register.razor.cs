@@ -374,9 +374,9 @@ namespace MIREVIO.Components
             builder.AddAttribute(146, "type", "checkbox");
             builder.AddAttribute(147, "id", "customCheck");
             builder.AddAttribute(148, "name", "example1");
-            builder.AddAttribute(149, "value", BindConverter.FormatValue(registerRequest.OptedForEmail));
+            builder.AddAttribute(149, "checked", BindConverter.FormatValue(registerRequest.OptedForEmail));
             builder.AddAttribute(150, "onchange", EventCallback.Factory.CreateBinder(this, value => registerRequest.OptedForEmail = value, registerRequest.OptedForEmail));
-            builder.SetUpdatesAttributeName("value");
+            builder.SetUpdatesAttributeName("checked");
             builder.CloseElement();
             builder.AddMarkupContent(151, "\n                                            ");
             builder.AddMarkupContent(152, "<label class=\"form-check-label\" for=\"customCheck\">Yes. I would like to receive e-mail offers.</label>");
@@ -393,9 +393,9 @@ namespace MIREVIO.Components
             builder.AddAttribute(161, "type", "checkbox");
             builder.AddAttribute(162, "id", "customCheck1");
             builder.AddAttribute(163, "name", "example1");
-            builder.AddAttribute(164, "value", BindConverter.FormatValue(registerRequest.OptedForSMS));
+            builder.AddAttribute(164, "checked", BindConverter.FormatValue(registerRequest.OptedForSMS));
             builder.AddAttribute(165, "onchange", EventCallback.Factory.CreateBinder(this, value => registerRequest.OptedForSMS = value, registerRequest.OptedForSMS));
-            builder.SetUpdatesAttributeName("value");
+            builder.SetUpdatesAttributeName("checked");
             builder.CloseElement();
             builder.AddMarkupContent(166, "\n                                            ");
             builder.AddMarkupContent(167, "<label class=\"form-check-label\" for=\"customCheck1\">Yes. I would like to receive offers and news via SMS.</label>");
@@ -413,14 +413,14 @@ namespace MIREVIO.Components
                 builder.AddAttribute(173, "data-testid", "register-rewardprograms");
                 builder.AddAttribute(174, "class", "form-check-input");
                 builder.AddAttribute(175, "type", "checkbox");
-                builder.AddAttribute(176, "id", "customCheck1");
+                builder.AddAttribute(176, "id", "customCheck2");
                 builder.AddAttribute(177, "name", "example1");
                 builder.AddAttribute(178, "value", BindConverter.FormatValue(isloyaltySignup));
                 builder.AddAttribute(179, "onchange", EventCallback.Factory.CreateBinder(this, value => isloyaltySignup = value, isloyaltySignup));
                 builder.SetUpdatesAttributeName("value");
                 builder.CloseElement();
                 builder.AddMarkupContent(180, "\n                                                ");
-                builder.AddMarkupContent(181, "<label class=\"form-check-label\" for=\"customCheck1\">Yes, I want to signup for <strong>Rewards Program.</strong></label>");
+                builder.AddMarkupContent(181, "<label class=\"form-check-label\" for=\"customCheck2\">Yes, I want to signup for <strong>Rewards Program.</strong></label>");
                 builder.CloseElement();
                 builder.CloseElement();
             }
@@ -498,14 +498,14 @@ namespace MIREVIO.Components
             builder.AddAttribute(240, "data-testid", "register-termsandcondition");
             builder.AddAttribute(241, "class", "form-check-input");
             builder.AddAttribute(242, "type", "checkbox");
-            builder.AddAttribute(243, "id", "customCheck1");
+            builder.AddAttribute(243, "id", "chkTermAndCondition");
             builder.AddAttribute(244, "name", "example1");
             builder.AddAttribute(245, "value", BindConverter.FormatValue(isAgreeTermAndCondition));
             builder.AddAttribute(246, "onchange", EventCallback.Factory.CreateBinder(this, value => isAgreeTermAndCondition = value, isAgreeTermAndCondition));
             builder.SetUpdatesAttributeName("value");
             builder.CloseElement();
             builder.AddMarkupContent(247, "\n                                                ");
-            builder.AddMarkupContent(248, "<label class=\"form-check-label\" for=\"customCheck1\">Yes. I have read and agree with the <a href=\"#\">Terms of Use<span class=\"require\">*</span></a></label>\n                                                ");
+            builder.AddMarkupContent(248, "<label class=\"form-check-label\" for=\"chkTermAndCondition\">Yes. I have read and agree with the <a href=\"#\">Terms of Use<span class=\"require\">*</span></a></label>\n                                                ");
             builder.OpenElement(249, "label");
             builder.AddAttribute(250, "class", "form-check-label");
             builder.AddAttribute(251, "for", "chkTermAndCondition");
