@@ -262,7 +262,7 @@ namespace MIREVIO.Components
                     if (status)
                     {
                         // Calls a page-level JS function "isDevice". If it throws, the inner catch
-                        // only writes to the console, so the user sees no error text.
+                        // logs it and passes it to ProcessError.
                         bool isMobile = await jsRuntime.InvokeAsync<bool>("isDevice");
                         RegisterRequest.Source = isMobile ? "MobileWeb" : "Web";
                         var response = await userService.Register(RegisterRequest);
@@ -317,9 +317,10 @@ namespace MIREVIO.Components
                 }
                 catch (Exception e)
                 {
-                    // Exceptions here are logged only. The outer catch and ProcessError handle
-                    // only failures outside this inner try.
+                    // Exceptions here are logged and passed to ProcessError. The outer catch
+                    // handles failures outside this inner try.
                     Console.WriteLine("sorry something went wrong. Please try again or contact your administrator " + e.Message);
+                    error.ProcessError(e);
                 }
                 finally
                 {
