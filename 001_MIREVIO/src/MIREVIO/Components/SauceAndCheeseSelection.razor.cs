@@ -294,6 +294,7 @@ namespace MIREVIO.Components
 
         public void Show(List<CustomizeMenuOption> optionCategories, CustomizeMenuModel menu)
         {
+            sauceAndCheeseSelectionReturnModel = new SauceAndCheeseSelectionReturnModel();
             if (optionCategories.Any())
             {
                 // The caller's list is stored by reference, and SetSauceAndCheeseOption removes
@@ -367,7 +368,7 @@ namespace MIREVIO.Components
                 // SetSauceAndCheeseOption has already removed the current category from the queue.
                 // If another is left, the pop-up stays open and shows it. Clearing choosenOption
                 // stops the next category from showing the previous radio as checked.
-                if (optionCategoriesToBePopedUp.Any())
+                if (optionCategoriesToBePopedUp.Any(s => s.CustomizeMenuCategoryOptionsList.Any()))
                 {
                     SetSauceAndCheeseOption();
                     choosenOption = string.Empty;
@@ -394,8 +395,8 @@ namespace MIREVIO.Components
             if (optionCategoriesToBePopedUp.Any())
             {
                 // The queue is used as a FIFO. The front item is shown and then removed. If a
-                // category has an empty option list, it is neither shown nor removed, so it stays
-                // at the front.
+                // category has an empty option list, it is removed without being shown and the
+                // next one is tried.
                 selectedMenuOptionCategory = optionCategoriesToBePopedUp.FirstOrDefault()!;
                 if (selectedMenuOptionCategory.CustomizeMenuCategoryOptionsList.Any())
                 {
@@ -406,6 +407,11 @@ namespace MIREVIO.Components
                     sauceAndCheeseOptions = new();
                     sauceAndCheeseOptions.Add(SetSauceAndCheeseOptionModel(selectedMenuOptionCategory));
                     optionCategoriesToBePopedUp.Remove(selectedMenuOptionCategory);
+                }
+                else
+                {
+                    optionCategoriesToBePopedUp.Remove(selectedMenuOptionCategory);
+                    SetSauceAndCheeseOption();
                 }
             }
         }
@@ -578,8 +584,8 @@ namespace MIREVIO.Components
 
         private void SetSauceAndCheeseSelectionReturnModel()
         {
-            // Categories build up across the whole queue. This model is never reset here, so
-            // repeated Show calls on the same instance keep adding entries.
+            // Categories build up across the whole queue. Show starts a fresh model for each
+            // session.
             sauceAndCheeseSelectionReturnModel.SelectedOptionCategoriesReturnModel.Add(selectedMenuOptionCategory);
             sauceAndCheeseSelectionReturnModel.ReturnOptionItem = OptionItem;
         }
