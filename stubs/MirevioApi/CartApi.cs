@@ -58,7 +58,8 @@ public static class CartApi
 
     static Cart Fail(string reason) => new Cart { Status = "Fail", Reason = reason };
 
-    // Prices the whole order: items, coupons, loyalty, tax, delivery charge and tip.
+    // Prices the whole order: items, coupons, loyalty, tax, delivery charge and tip. The Total leaves
+    // the tip out: the checkout adds the tip to it, and an order is saved with both.
     public static Cart Price(StoreData data, Members members, Order order, HttpRequest request)
     {
         var setup = data.Setup(request);
@@ -161,7 +162,7 @@ public static class CartApi
         cart.TaxAmount = StoreData.Money(tax);
         cart.ExtraCharges = StoreData.Money(extra);
         cart.TipAmount = StoreData.Money(tip);
-        cart.Total = cart.CheckoutTotal = StoreData.Money(Math.Max(0, subTotal - couponDiscount - pointDiscount - cashDiscount + tax + extra + tip));
+        cart.Total = cart.CheckoutTotal = StoreData.Money(Math.Max(0, subTotal - couponDiscount - pointDiscount - cashDiscount + tax + extra));
         cart.MinimumDelivery = delivery ? StoreData.Money(StoreData.Amount(data.Read<DeliverySetup>("DeliverySetup").Minimum ?? setup.MinimumDelivery)) : "";
         return cart;
     }
@@ -240,7 +241,7 @@ public static class CartApi
         {
             return Refuse(problem);
         }
-        var total = StoreData.Amount(cart.Total);
+        var total = StoreData.Amount(cart.Total) + StoreData.Amount(cart.TipAmount);
         var fee = Math.Round(total * StoreData.Amount(setup.ExtraFeeRate) / 100m, 2);
         var rules = data.Read<StoreRules>("StoreRules");
         int.TryParse(Pricing.PriceType(order.OrderType) == "Delivery" ? rules.Delivery : order.OrderType == "DineIn" ? rules.DineIn : rules.TakeOut, out var prep);

@@ -34,7 +34,7 @@ namespace MIREVIO.Pages.CheckOut
 {
     [Layout(typeof(Shared.MainLayout))]
     [Route("/checkout")]
-    public class CheckOut : ComponentBase
+    public class CheckOut : ComponentBase, IDisposable
     {
         #region Internal Variables 
         Recaptcha ReCaptchaComponent { get; set; }
@@ -650,7 +650,7 @@ namespace MIREVIO.Pages.CheckOut
                         builder.AddAttribute(304, "href", "javascript:;");
                         builder.AddAttribute(305, "data-testid", "reset-tip-btn-click");
                         builder.AddAttribute(306, "class", "btn sm-btn clear-text");
-                        builder.AddAttribute(307, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, ResettoDefaultValue));
+                        builder.AddAttribute(307, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, () => ResettoDefaultValue(true)));
                         builder.AddContent(308, "Reset");
                         builder.CloseElement();
                         builder.CloseElement();
@@ -1340,6 +1340,7 @@ namespace MIREVIO.Pages.CheckOut
                 }
                 var operationSetupjson = await localStorage.GetItemAsync<string>("OperationSetup");
                 operationSetup = JsonConvert.DeserializeObject<OperationSetup>(operationSetupjson);
+                await GetCartAndCustomerObj();
                 await SetDefaultTip();
                 await base.OnInitializedAsync();
             }
@@ -1393,7 +1394,7 @@ namespace MIREVIO.Pages.CheckOut
         #endregion
 
         #region Method
-        public async Task ResettoDefaultValue()
+        public async Task ResettoDefaultValue(bool isTipInTotal = false)
         {
             await sessionStorage.SetItemAsync<string>("FetchTipType", string.Empty);
             int defaultTipValue = operationSetup.defaultTip;
@@ -1410,6 +1411,12 @@ namespace MIREVIO.Pages.CheckOut
                     }
                 }
                 customTip = "";
+                // A tip added on this page is in the total (Reset), while the cart the page starts
+                // from comes priced without it.
+                if (isTipInTotal)
+                {
+                    cart.Total = (Convert.ToDecimal(cart.Total) - (string.IsNullOrEmpty(cart.TipAmount) ? 0 : Convert.ToDecimal(cart.TipAmount))).ToString();
+                }
                 CalculateTipAmount(tipAmount);
                 await MakeCheckoutTotal();
                 await SetCartAndCustomerSessionObj();
@@ -2029,7 +2036,7 @@ namespace MIREVIO.Pages.CheckOut
                         }
                         else
                         {
-                            await CallSaveOrderInfo(customerOrder, cart, currentTime, customerId);
+                            apiError = "Sorry, something went wrong! Please contact the restaurant at " + operationSetup.PhoneNumber + " for the status of your order";
                         }
                         displaySpinner = false;
                         warningComponent.Show();
@@ -2116,7 +2123,7 @@ namespace MIREVIO.Pages.CheckOut
                     promoApplied = false;
                     promoMsg = "";
                     var result = await promotionService.GetPromotions() ?? new MIREVIO.Model.Models.Promotions.CouponInfo();
-                    var promoCodeObj = result.Coupon.FirstOrDefault(s => !string.IsNullOrEmpty(s.PromotionCodes) && s.PromotionCodes.ToLower().Contains(promoCode.ToLower()));
+                    var promoCodeObj = result.Coupon.FirstOrDefault(s => !string.IsNullOrEmpty(s.PromotionCodes) && Regex.IsMatch(s.PromotionCodes, @"(^|[^A-Za-z0-9])" + Regex.Escape(promoCode) + @"($|[^A-Za-z0-9])", RegexOptions.IgnoreCase));
                     if (promoCodeObj == null)
                     {
                         promoMsg = "Invalid Code! Please enter a valid Promotion Code.";
@@ -2133,6 +2140,11 @@ namespace MIREVIO.Pages.CheckOut
                         customerOrder.CouponInfo.Coupon.Add(promoRes);
                         customerOrder.NumOfCoupons = customerOrder.MenuItemCustomizations.Where(s => s.CouponId != null).GroupBy(p => p.CouponId).Count() + 1;
                         cart = await cartService.AddToCart(customerOrder, true);
+                        if (tipSelectedBtn != 0 && tipSelectedBtn != -1)
+                        {
+                            CalculateTipAmount(Convert.ToDecimal(tipSelectedBtn));
+                        }
+                        await MakeCheckoutTotal();
                         if (!string.IsNullOrWhiteSpace(cart?.DiscountAmount) && cart.DiscountAmount != "0.00")
                         {
                             promoApplied = true;
@@ -2211,7 +2223,7 @@ namespace MIREVIO.Pages.CheckOut
             else
             {
                 string loginMemberString = await localStorage.GetItemAsync<string>("LoginResponseModal");
-                LoginMember loginMemberObj = JsonConvert.DeserializeObject<LoginMember>(loginMemberString);
+                LoginMember loginMemberObj = !string.IsNullOrEmpty(loginMemberString) ? JsonConvert.DeserializeObject<LoginMember>(loginMemberString) : null;
                 if (loginMemberString != null)
                 {
                     if (customerId == "0")
@@ -2629,6 +2641,11 @@ namespace MIREVIO.Pages.CheckOut
         }
         #endregion
 
+
+        public void Dispose()
+        {
+            loadTimer?.Dispose();
+        }
 
         private void CallCheckoutLoadTimer()
         {
