@@ -16,6 +16,7 @@ using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.AspNetCore.Components.Web;
 using Microsoft.JSInterop;
 using Newtonsoft.Json;
+using System.Globalization;
 using MIREVIO.Model.Models.GTag;
 using MIREVIO.Model.Models.Promotions;
 
@@ -528,7 +529,7 @@ namespace MIREVIO.Pages.OrderCofirmation
         /// </summary>
         private string GetPaymentStatusText()
         {
-            bool isToday = Convert.ToDateTime(orderDate).Date == DateTime.Now.Date;
+            bool isToday = DateTime.ParseExact(orderDate, "MM-dd-yyyy", CultureInfo.InvariantCulture).Date == DateTime.Now.Date;
             switch (saveOrderResponse.SelectedpaymentType)
             {
                 case "Check":
