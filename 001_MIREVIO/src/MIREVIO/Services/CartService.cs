@@ -427,11 +427,11 @@ namespace MIREVIO.Services
                     {
                         customerOrder.CustomerName = orderAsGuestModal.Name;
                         // A phone number with no dashes is parsed as a number and reformatted, so
-                        // 5551234567 becomes 555-123-4567. Text that is not numeric makes
-                        // Convert.ToInt64 throw.
-                        if (orderAsGuestModal.PrimaryPhoneNumber != null && orderAsGuestModal.PrimaryPhoneNumber.Split('-').Length == 1)
+                        // 5551234567 becomes 555-123-4567. Text that is not numeric is kept as it
+                        // is.
+                        if (orderAsGuestModal.PrimaryPhoneNumber != null && orderAsGuestModal.PrimaryPhoneNumber.Split('-').Length == 1 && long.TryParse(orderAsGuestModal.PrimaryPhoneNumber, out var guestPhoneNumber))
                         {
-                            orderAsGuestModal.PrimaryPhoneNumber = Convert.ToInt64(orderAsGuestModal.PrimaryPhoneNumber).ToString("###-###-####");
+                            orderAsGuestModal.PrimaryPhoneNumber = guestPhoneNumber.ToString("###-###-####");
                         }
                         customerOrder.CustomerPhoneNumber = orderAsGuestModal.PrimaryPhoneNumber;
                         customerOrder.CustomerEmail = orderAsGuestModal.Email;
@@ -463,9 +463,9 @@ namespace MIREVIO.Services
                             customerOrder.CustomerId = loginMemberModal.CustomerIdForStore;
                         }
 
-                        if (loginMemberModal.Phone != null && loginMemberModal.Phone.Split('-').Length == 1)
+                        if (loginMemberModal.Phone != null && loginMemberModal.Phone.Split('-').Length == 1 && long.TryParse(loginMemberModal.Phone, out var memberPhoneNumber))
                         {
-                            loginMemberModal.Phone = Convert.ToInt64(loginMemberModal.Phone).ToString("###-###-####");
+                            loginMemberModal.Phone = memberPhoneNumber.ToString("###-###-####");
                         }
                     }
                     else customerOrder.CustomerId = "-1";
