@@ -929,7 +929,7 @@ namespace MIREVIO.Services
             {
                 if (!string.IsNullOrEmpty(couponOption.DisplaySize))
                 {
-                    isValidDispSize = customizeMenuModel.MenuItemAttributes.AvailableDisplaySizes.FirstOrDefault(s => s.Selected).Text == couponOption.DisplaySize ? true : false;
+                    isValidDispSize = customizeMenuModel.MenuItemAttributes.AvailableDisplaySizes.FirstOrDefault(s => s.Selected)?.Text == couponOption.DisplaySize ? true : false;
                 }
 
                 if (!string.IsNullOrEmpty(couponOption.MenuCategoryId))
