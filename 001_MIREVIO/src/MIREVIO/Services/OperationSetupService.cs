@@ -39,10 +39,14 @@ namespace MIREVIO.Services
         {
             var selectedDay = selectedDate.DayOfWeek.ToString().Substring(0, 3);
             // Matches the weekday by its first three letters, ignoring case, so a schedule entry
-            // such as "Mon" or "MON" matches Monday. If no entry matches, mealTimes is null and
-            // the indexing below throws.
+            // such as "Mon" or "MON" matches Monday. If no entry matches, an empty string is
+            // returned.
             var contains = operationSetup.Schedule.DayOfWeek.FirstOrDefault(s => s.Day.ToLower() == selectedDay.ToLower());
             var mealTimes = contains?.Hours.Split("-");
+            if (mealTimes == null)
+            {
+                return string.Empty;
+            }
             // "24:00" cannot be parsed as a time of day, so it is changed to "23:59" to show the
             // end of the day. For example, "09:00-24:00" becomes "09:00 AM-11:59 PM".
             if (mealTimes[0] == "24:00")
