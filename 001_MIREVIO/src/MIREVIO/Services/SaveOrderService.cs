@@ -53,9 +53,9 @@ namespace MIREVIO.Services
 
         public async Task<ValidateAddress> ValidateAddress(string cmdName, string requestData)
         {
-            // Values are concatenated into the query string without URL encoding, so an '&', '#'
-            // or space in cmdName or requestData changes the request.
-            var response = await _httpClient.GetStringAsync("api/SaveOrder/ValidateAddress?cmdName=" + cmdName + "&requestData=" + requestData);
+            // Values are URL-encoded before being concatenated into the query string, so an '&',
+            // '#' or space in cmdName or requestData stays part of its value.
+            var response = await _httpClient.GetStringAsync("api/SaveOrder/ValidateAddress?cmdName=" + Uri.EscapeDataString(cmdName ?? string.Empty) + "&requestData=" + Uri.EscapeDataString(requestData ?? string.Empty));
             // GetStringAsync throws on a non-success status instead of returning null, so this
             // null branch is not the error path; HTTP failures surface as exceptions.
             if (response != null)
@@ -97,6 +97,7 @@ namespace MIREVIO.Services
             var PostMercury = new PostVerifyMercury
             {
                 PaymentId = PaymentId,
+                CaptchaCode = recaptchaCode,
             };
 
             var content = new StringContent(JsonConvert.SerializeObject(PostMercury), Encoding.UTF8, "application/json");
