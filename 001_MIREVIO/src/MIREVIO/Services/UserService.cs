@@ -128,8 +128,9 @@ namespace MIREVIO.Services
 
         public async Task DeleteAccount(string token)
         {
-            // The response is not checked, so a failed delete does not surface to the caller.
-            await _httpClient.PostAsync("api/User/DeleteAccount?userToken=" + token, null);
+            // A non-success status is raised to the caller as an HttpRequestException.
+            var response = await _httpClient.PostAsync("api/User/DeleteAccount?userToken=" + token, null);
+            response.EnsureSuccessStatusCode();
         }
 
         public async Task<ResponseStaus?> UpdateCustomerForSaveCard(Model.Models.User.UpdateUser updateUser)

@@ -390,7 +390,17 @@ namespace MIREVIO.Pages.User
             if (!string.IsNullOrWhiteSpace(loginResponse?.member?.AuthToken ?? string.Empty))
             {
                 displaySpinner = true;
-                await userService.DeleteAccount(loginResponse.member.AuthToken);
+                try
+                {
+                    await userService.DeleteAccount(loginResponse.member.AuthToken);
+                }
+                catch (HttpRequestException ex)
+                {
+                    // A refused delete leaves the member signed in.
+                    displaySpinner = false;
+                    error.ProcessError(ex);
+                    return;
+                }
                 displaySpinner = false;
                 toastService.ShowSuccess(CommonConstant.AccountDeleted, "My Profile");
             }
