@@ -63,10 +63,10 @@ public class StoreData
         foreach (var setting in config.GetSection("Store").GetChildren())
         {
             var property = typeof(OperationSetup).GetProperty(setting.Key, BindingFlags.Public | BindingFlags.Instance | BindingFlags.IgnoreCase);
-            if (property != null && property.PropertyType == typeof(string))
+            if (property != null && (property.PropertyType == typeof(string) || property.PropertyType == typeof(int)))
             {
                 node.Remove(property.Name);
-                node[property.Name] = setting.Value ?? "";
+                node[property.Name] = property.PropertyType == typeof(int) ? (JsonNode)int.Parse(setting.Value, CultureInfo.InvariantCulture) : setting.Value ?? "";
             }
         }
         var repository = (string)node["Repository"] ?? "/repo";
