@@ -127,6 +127,35 @@ namespace MIREVIO.Tests
         }
 
         [Fact]
+        public async Task PromoCodeAfterATipKeepsTheTipInTheTotalOnce()
+        {
+            using var site = new TestSite();
+            var page = await OpenCheckout(site);
+            await page.InvokeAsync(() => page.FindAll("[data-testid=add-tip-btn-click]").First().Click());
+            await page.InvokeAsync(() => page.Find("#promoCode").Change("save10"));
+            await page.InvokeAsync(() => page.Find("[data-testid=promotion-code-btn-click]").Click());
+
+            page.WaitForAssertion(() => Assert.Contains("Promotion code applied!", page.Markup), Wait);
+            Assert.Contains("2.04", page.Find("[data-testid=tip-amt]").TextContent);
+            Assert.Contains("$15.65", page.Find("[data-testid=total-amt]").TextContent);
+        }
+
+        [Fact]
+        public async Task StoreDefaultTipIsAddedAndTheCartKeptAndResetBringsItBack()
+        {
+            using var site = new TestSite(("Store:defaultTip", "15"));
+            var page = await OpenCheckout(site);
+            page.WaitForAssertion(() => Assert.Contains("2.27", page.Find("[data-testid=tip-amt]").TextContent), Wait);
+            Assert.Contains("$17.39", page.Find("[data-testid=total-amt]").TextContent);
+            Assert.Equal(2, site.Get<ICartService>().GetCartDeserializeObj(await site.Get<ISessionStorageService>().GetItemAsync<string>("Cart")).MenuChoosedItems.Count);
+
+            await page.InvokeAsync(() => page.FindAll("[data-testid=add-tip-btn-click]").Last().Click());
+            page.WaitForAssertion(() => Assert.Contains("$18.14", page.Find("[data-testid=total-amt]").TextContent), Wait);
+            await page.InvokeAsync(() => page.Find("[data-testid=reset-tip-btn-click]").Click());
+            page.WaitForAssertion(() => Assert.Contains("$17.39", page.Find("[data-testid=total-amt]").TextContent), Wait);
+        }
+
+        [Fact]
         public async Task PrepaidCurbsideOrderOffersNoPayOnReceiptOrCheck()
         {
             using var site = new TestSite(("Store:PrepayCurbside", "1"));

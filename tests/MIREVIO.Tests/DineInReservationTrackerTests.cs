@@ -85,6 +85,19 @@ namespace MIREVIO.Tests
         }
 
         [Fact]
+        public void CancelReservationOnTheMenuTakesItOffTheStoredOrder()
+        {
+            using var site = new TestSite();
+            var order = new CustomerOrder { IsReservationOrder = true, ReservationBookedTime = "2026-06-02_1830" };
+            site.Get<ISessionStorageService>().SetItemAsync("CustomerOrder", site.Get<ICartService>().GetCustomerOrderserializeObj(order));
+            var page = site.OpenMenu();
+            page.WaitForElement("[data-testid=reservations-cancel-btn-true-click]", Wait).Click();
+
+            page.WaitForElement("[data-testid=reservations-btn-true-click]", Wait);
+            Assert.False(site.StoredOrder().IsReservationOrder);
+        }
+
+        [Fact]
         public async Task BookedReservationFillsItsSlotWhichIsThenNoLongerOffered()
         {
             using var site = new TestSite(("StoreNow", "2026-06-02T14:05"));
