@@ -31,7 +31,7 @@ namespace MIREVIO.Components
         private int halfAndHalfAccordian;
         private int itemPointsVal;
         private bool isRewardCouponApplied;
-        private bool isPalmTwistPointItem;
+        private bool isParmTwistPointItem;
         private int selectedCouponNumberOfOptions;
         private bool isSauceOrCheeseChange;
         private bool isOptionAsMenuItemCustomizationOpen;
@@ -95,7 +95,7 @@ namespace MIREVIO.Components
         }
 
         public void Show(ValidateCouponOption? couponOption = null, bool isRewardItem = false, UserReward? userReward = null,
-            int itemPoints = 0, string strPointItemPrice = "0.00", bool isPalmTwistItem = false)
+            int itemPoints = 0, string strPointItemPrice = "0.00", bool isParmTwistItem = false)
         {
             show = "show";
             modelshow = "modal-open-overflow";
@@ -170,7 +170,7 @@ namespace MIREVIO.Components
                 selectedCouponCateryId = string.Empty;
                 selectedCouponNumberOfOptions = 0;
                 selectedCouponItemDisplaySize = string.Empty;
-                isPalmTwistPointItem = false;
+                isParmTwistPointItem = false;
                 isSauceOrCheeseChange = false;
                 optionErrorMessage = string.Empty;
                 if(priceTimer != null)

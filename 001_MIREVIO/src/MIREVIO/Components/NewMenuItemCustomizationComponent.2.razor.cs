@@ -27,7 +27,7 @@ namespace MIREVIO.Components
         /// </summary>
         public Task<bool> AddToCart() => AddToCart(null, true);
 
-        public async Task<bool> AddToCart(ValidateCouponOption? couponOption, bool isDirectlyAddTocart = false, UserReward? userReward = null, int itempoints = 0, string strPointItemPrice = "0.00", string couponCateryId = "", int numberOfOptions = 0, string itemSize = "", bool isPalmTwistItemPoint = false)
+        public async Task<bool> AddToCart(ValidateCouponOption? couponOption, bool isDirectlyAddTocart = false, UserReward? userReward = null, int itempoints = 0, string strPointItemPrice = "0.00", string couponCateryId = "", int numberOfOptions = 0, string itemSize = "", bool isParmTwistItemPoint = false)
         {
             bool isAddedToCartSuccess = false;
             // While a nested option-as-item dialog is open, this call finishes that nested item
@@ -46,7 +46,7 @@ namespace MIREVIO.Components
                     selectedCouponCateryId = couponCateryId;
                     selectedCouponNumberOfOptions = numberOfOptions;
                     selectedCouponItemDisplaySize = itemSize;
-                    isPalmTwistPointItem = isPalmTwistItemPoint;
+                    isParmTwistPointItem = isParmTwistItemPoint;
                     await RewardPopupClose.InvokeAsync(true);
                 }
                 // Direct and coupon adds rebuild the customization from scratch and skip

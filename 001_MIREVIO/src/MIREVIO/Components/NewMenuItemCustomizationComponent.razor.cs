@@ -41,7 +41,7 @@ namespace MIREVIO.Components
         int halfAndHalfAccordian = 0;
         int itemPointsVal = 0;
         bool isRewardCouponApplied;
-        bool isPalmTwistPointItem;
+        bool isParmTwistPointItem;
         int selectedCouponNumberOfOptions = 0;
         bool isSauceOrCheeseChange = false;
 

@@ -58,7 +58,7 @@ namespace MIREVIO.Components
         string cartError = "";
         bool showBackdrop;
         bool displaySpinner;
-        int palmTwistPoints;
+        int parmTwistPoints;
         OrderTypeTimeChangeErrorComponent orderTypeTimeChangeErrorComponent { get; set; }
         PointCouponMenuComponent pointCouponMenuComponent { get; set; }  
         NewMenuItemCustomizationComponent newMenuItemCustomizationComponentPopup { get; set; }
@@ -185,9 +185,9 @@ namespace MIREVIO.Components
                     // the user picks a size, ParmTwistSize is unset and no radio is checked.
                     builder.AddAttribute(66, "checked", categoryItem.ParmTwistSize == "12 Twists");
                     // Each radio passes the display size, the menu size key that must match an
-                    // OriginalItemPrices Size, and a point figure. PalmTwistChangedEvent then
+                    // OriginalItemPrices Size, and a point figure. ParmTwistChangedEvent then
                     // replaces that point figure with the Points stored for the size.
-                    builder.AddAttribute(67, "onchange", EventCallback.Factory.Create<ChangeEventArgs>(this, () => PalmTwistChangedEvent("12 Twists", "12 pc", "100")));
+                    builder.AddAttribute(67, "onchange", EventCallback.Factory.Create<ChangeEventArgs>(this, () => ParmTwistChangedEvent("12 Twists", "12 pc", "100")));
                     builder.CloseElement();
                     builder.AddMarkupContent(68, "\n                                                            ");
                     builder.AddMarkupContent(69, "<label class=\"custom-control-label\" for=\"twist-point1\">12 Twists <br>100 Points</label>");
@@ -202,7 +202,7 @@ namespace MIREVIO.Components
                     builder.AddAttribute(76, "id", "twist-point2");
                     builder.AddAttribute(77, "name", "twist_points");
                     builder.AddAttribute(78, "checked", categoryItem.ParmTwistSize == "6 Twists");
-                    builder.AddAttribute(79, "onchange", EventCallback.Factory.Create<ChangeEventArgs>(this, () => PalmTwistChangedEvent("6 Twists", "6 pc", "50")));
+                    builder.AddAttribute(79, "onchange", EventCallback.Factory.Create<ChangeEventArgs>(this, () => ParmTwistChangedEvent("6 Twists", "6 pc", "50")));
                     builder.CloseElement();
                     builder.AddMarkupContent(80, "\n                                                            ");
                     builder.AddMarkupContent(81, "<label class=\"custom-control-label\" for=\"twist-point2\">6 Twists <br>50 Points</label>");
@@ -217,7 +217,7 @@ namespace MIREVIO.Components
                     builder.AddAttribute(88, "id", "twist-point3");
                     builder.AddAttribute(89, "name", "twist_points");
                     builder.AddAttribute(90, "checked", categoryItem.ParmTwistSize == "3 Twists");
-                    builder.AddAttribute(91, "onchange", EventCallback.Factory.Create<ChangeEventArgs>(this, () => PalmTwistChangedEvent("3 Twists", "3 pc", "25")));
+                    builder.AddAttribute(91, "onchange", EventCallback.Factory.Create<ChangeEventArgs>(this, () => ParmTwistChangedEvent("3 Twists", "3 pc", "25")));
                     builder.CloseElement();
                     builder.AddMarkupContent(92, "\n                                                            ");
                     builder.AddMarkupContent(93, "<label class=\"custom-control-label\" for=\"twist-point3\">3 Twists <br>25 Points</label>");
@@ -460,7 +460,7 @@ namespace MIREVIO.Components
                         var IsMenuItemNotAvailable = NotAvailableMenuItems?.Item?.Any(x => x == item.MenuItemId) ?? false;
                         // The Parm Twist special case is matched by the exact item name "Parm
                         // Twist"; a renamed item loses the size selector.
-                        var isЫarmTwistMenu = (item?.ItemName ?? string.Empty) == "Parm Twist";
+                        var isParmTwistMenu = (item?.ItemName ?? string.Empty) == "Parm Twist";
                         // An item can pass pointCategory on a later size while its first size has
                         // 0 points; this check drops such items.
                         if (points > 0)
@@ -476,7 +476,7 @@ namespace MIREVIO.Components
                                 ItemPointPrice = value,
                                 IsMenuItemNotAvailable = IsMenuItemNotAvailable,
                                 IsDisable=IsMenuItemNotAvailable,
-                                IsParmTwistMenu= isЫarmTwistMenu
+                                IsParmTwistMenu= isParmTwistMenu
                             });
                         }
                     }
@@ -670,13 +670,13 @@ namespace MIREVIO.Components
         /// Takes the cost and price from the menu's entry for the chosen size. The point argument
         /// is overwritten by the stored Points for that size.
         /// </summary>
-        private void PalmTwistChangedEvent(string displaySize,string size, string point)
+        private void ParmTwistChangedEvent(string displaySize,string size, string point)
         {
             this.displaySpinner = true;
-            palmTwistPoints=Convert.ToInt32(point);
-            var palmTwist=pointMenuCategoryItems.Where(x => x.IsParmTwistMenu).FirstOrDefault();
-            palmTwist.ParmTwistSize = displaySize;
-            palmTwist.ItemPoints = palmTwistPoints;
+            parmTwistPoints=Convert.ToInt32(point);
+            var parmTwist=pointMenuCategoryItems.Where(x => x.IsParmTwistMenu).FirstOrDefault();
+            parmTwist.ParmTwistSize = displaySize;
+            parmTwist.ItemPoints = parmTwistPoints;
 
             var parmTwistMenu=pointCategory.Where(x => x.ItemName == "Parm Twist").FirstOrDefault();
             // The size key must match an OriginalItemPrices Size exactly; if none matches, the
@@ -685,9 +685,9 @@ namespace MIREVIO.Components
             int points = Convert.ToInt32(mp != null ? mp.Points : parmTwistMenu.ItemPrices.ItemPrice.Points);
             string value = mp != null ? mp.Value : parmTwistMenu.ItemPrices.ItemPrice.Value;
 
-            palmTwist.ItemPoints = points;
-            palmTwist.ItemPrice = value;
-            palmTwist.ItemPointPrice = value;
+            parmTwist.ItemPoints = points;
+            parmTwist.ItemPrice = value;
+            parmTwist.ItemPointPrice = value;
             this.displaySpinner = false;
             StateHasChanged();
         }
