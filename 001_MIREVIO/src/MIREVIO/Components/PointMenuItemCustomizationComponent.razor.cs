@@ -414,20 +414,20 @@ namespace MIREVIO.Components
             selectedCategoryItem.ItemPoints = Convert.ToInt32(selectedCategoryItem.rewardCoupon.RewardPoints);
             if (!string.IsNullOrWhiteSpace(selectedCategoryItem.rewardCoupon.Item1MenuCategoryId) && !string.IsNullOrWhiteSpace(selectedCategoryItem.rewardCoupon.Item1MenuItemId) && selectedCategoryItem.rewardCoupon.Item1MenuItemId != "L-1")
             {
-                // Mi is dereferenced without a check, so the coupon's Item1MenuItemId must exist
+                // menuItem is dereferenced without a check, so the coupon's Item1MenuItemId must exist
                 // in MenuModel.
-                var Mi = MenuModel.MenuItems.Item.Where(x => x.MenuItemId == selectedCategoryItem.rewardCoupon.Item1MenuItemId).FirstOrDefault();
-                var mp = Mi.ItemPrices.OriginalItemPrices?.FirstOrDefault();
+                var menuItem = MenuModel.MenuItems.Item.Where(x => x.MenuItemId == selectedCategoryItem.rewardCoupon.Item1MenuItemId).FirstOrDefault();
+                var sizePrice = menuItem.ItemPrices.OriginalItemPrices?.FirstOrDefault();
                 // When the coupon names a size, that size's price replaces the first listed price.
                 if (!string.IsNullOrWhiteSpace(selectedCategoryItem.rewardCoupon.Item1Size))
                 {
-                    mp = Mi.ItemPrices.OriginalItemPrices?.Where(x => x.Size == selectedCategoryItem.rewardCoupon.Item1Size).FirstOrDefault();
+                    sizePrice = menuItem.ItemPrices.OriginalItemPrices?.Where(x => x.Size == selectedCategoryItem.rewardCoupon.Item1Size).FirstOrDefault();
                 }
-                // When a size price mp is found it is used; otherwise the single item price is
+                // When a size price is found it is used; otherwise the single item price is
                 // used.
-                selectedCategoryItem.ItemPrice = mp != null ? mp.Value : Mi.ItemPrices.ItemPrice.Value;
-                selectedCategoryItem.MenuItemId = Mi.MenuItemId;
-                selectedCategoryItem.MenuCategoryId = Mi.ParentId;
+                selectedCategoryItem.ItemPrice = sizePrice != null ? sizePrice.Value : menuItem.ItemPrices.ItemPrice.Value;
+                selectedCategoryItem.MenuItemId = menuItem.MenuItemId;
+                selectedCategoryItem.MenuCategoryId = menuItem.ParentId;
                 await CalculatePointCouponDiscountPrice();
             }
             else
@@ -452,11 +452,11 @@ namespace MIREVIO.Components
                 {
                     foreach (var item in pointCategory)
                     {
-                        var Mip = item.ItemPrices.OriginalItemPrices?.FirstOrDefault();
+                        var sizePrice = item.ItemPrices.OriginalItemPrices?.FirstOrDefault();
                         // Only the first OriginalItemPrices entry is used for cost and price, even
                         // when an item has several sizes.
-                        int points = Convert.ToInt32(Mip != null ? Mip.Points : item.ItemPrices.ItemPrice.Points);
-                        string value = Mip != null ? Mip.Value : item.ItemPrices.ItemPrice.Value;
+                        int points = Convert.ToInt32(sizePrice != null ? sizePrice.Points : item.ItemPrices.ItemPrice.Points);
+                        string value = sizePrice != null ? sizePrice.Value : item.ItemPrices.ItemPrice.Value;
                         var IsMenuItemNotAvailable = NotAvailableMenuItems?.Item?.Any(x => x == item.MenuItemId) ?? false;
                         // The Parm Twist special case is matched by the exact item name "Parm
                         // Twist"; a renamed item loses the size selector.
@@ -567,13 +567,13 @@ namespace MIREVIO.Components
 
             if (categoryItems != null)
             {
-                var Mip = categoryItems.ItemPrices.OriginalItemPrices?.FirstOrDefault();
+                var sizePrice = categoryItems.ItemPrices.OriginalItemPrices?.FirstOrDefault();
                 if (!string.IsNullOrWhiteSpace(selectedCategoryItem.rewardCoupon.Item1Size))
                 {
-                    Mip = categoryItems.ItemPrices.OriginalItemPrices?.Where(x => x.Size == selectedCategoryItem.rewardCoupon.Item1Size).FirstOrDefault();
+                    sizePrice = categoryItems.ItemPrices.OriginalItemPrices?.Where(x => x.Size == selectedCategoryItem.rewardCoupon.Item1Size).FirstOrDefault();
                 }
 
-                selectedCategoryItem.ItemPrice = Mip != null ? Mip.Value : categoryItems.ItemPrices.ItemPrice.Value;
+                selectedCategoryItem.ItemPrice = sizePrice != null ? sizePrice.Value : categoryItems.ItemPrices.ItemPrice.Value;
                 selectedCategoryItem.MenuItemId = categoryItems.MenuItemId;
                 selectedCategoryItem.MenuCategoryId = categoryItems.ParentId;
                 await CalculatePointCouponDiscountPrice();
@@ -681,9 +681,9 @@ namespace MIREVIO.Components
             var parmTwistMenu=pointCategory.Where(x => x.ItemName == "Parm Twist").FirstOrDefault();
             // The size key must match an OriginalItemPrices Size exactly; if none matches, the
             // single item price is used.
-            var mp = parmTwistMenu.ItemPrices.OriginalItemPrices?.Where(x => x.Size == size).FirstOrDefault();
-            int points = Convert.ToInt32(mp != null ? mp.Points : parmTwistMenu.ItemPrices.ItemPrice.Points);
-            string value = mp != null ? mp.Value : parmTwistMenu.ItemPrices.ItemPrice.Value;
+            var sizePrice = parmTwistMenu.ItemPrices.OriginalItemPrices?.Where(x => x.Size == size).FirstOrDefault();
+            int points = Convert.ToInt32(sizePrice != null ? sizePrice.Points : parmTwistMenu.ItemPrices.ItemPrice.Points);
+            string value = sizePrice != null ? sizePrice.Value : parmTwistMenu.ItemPrices.ItemPrice.Value;
 
             parmTwist.ItemPoints = points;
             parmTwist.ItemPrice = value;
