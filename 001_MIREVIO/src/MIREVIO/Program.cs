@@ -21,11 +21,11 @@ namespace MIREVIO
             // available when the HTTP clients are registered.
             var builder = WebAssemblyHostBuilder.CreateDefault(args);
             builder.RootComponents.Add<App>("#app");
-            string BalzorApiURl = builder.Configuration["DataSource"];
+            string dataSourceUrl = builder.Configuration["DataSource"];
             // An empty or whitespace "DataSource" setting falls back to the host's base address,
             // so the client always gets an absolute URI; a non-empty value that is not an absolute
             // URI throws here at startup.
-            string url = !string.IsNullOrWhiteSpace(BalzorApiURl) ? BalzorApiURl : builder.HostEnvironment.BaseAddress;
+            string url = !string.IsNullOrWhiteSpace(dataSourceUrl) ? dataSourceUrl : builder.HostEnvironment.BaseAddress;
             ConfigureServices(builder.Services, builder.Configuration, url);
 
             // Only Error and above are logged, so warnings and information from the services and

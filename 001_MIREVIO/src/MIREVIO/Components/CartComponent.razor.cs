@@ -205,8 +205,8 @@ namespace MIREVIO.Components
                 bool isCouponItemDeleted = false;
                 if (customerOrder.CouponInfo != null && couponItemsAdded.Count() > 0)
                 {
-                    Coupon cp = customerOrder.CouponInfo.Coupon.Where(s => s.CouponCode == couponItemsAdded.FirstOrDefault().CouponId && s.CouponGuid == couponItemsAdded.FirstOrDefault().CouponGuid).FirstOrDefault();
-                    customerOrder.CouponInfo.Coupon.Remove(cp);
+                    Coupon couponToRemove = customerOrder.CouponInfo.Coupon.Where(s => s.CouponCode == couponItemsAdded.FirstOrDefault().CouponId && s.CouponGuid == couponItemsAdded.FirstOrDefault().CouponGuid).FirstOrDefault();
+                    customerOrder.CouponInfo.Coupon.Remove(couponToRemove);
                     customerOrder.NumOfCoupons = customerOrder.CouponInfo.Coupon.Count();
 
                     foreach (var item in couponItemsAdded)

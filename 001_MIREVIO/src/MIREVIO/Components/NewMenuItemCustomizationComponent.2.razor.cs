@@ -319,12 +319,12 @@ namespace MIREVIO.Components
                             // 1 so they stay contiguous, for example lines 1, 3, 4 become 1, 2, 3.
                             if (checkModelExistToCustomerOrder != null && IsCartEdit)
                             {
-                                foreach (var mdl in customerOrder.MenuItemCustomizations)
+                                foreach (var customization in customerOrder.MenuItemCustomizations)
                                 {
                                     // IndexOf takes the first equal element, so this relies on
                                     // each model in the list being a distinct entry.
-                                    mdl.ItemNumber = Convert.ToString(customerOrder.MenuItemCustomizations.IndexOf(mdl) + 1);
-                                    mdl.Item.ItemNumber = mdl.ItemNumber;
+                                    customization.ItemNumber = Convert.ToString(customerOrder.MenuItemCustomizations.IndexOf(customization) + 1);
+                                    customization.Item.ItemNumber = customization.ItemNumber;
                                 }
                             }
 

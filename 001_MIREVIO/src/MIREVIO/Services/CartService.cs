@@ -337,45 +337,45 @@ namespace MIREVIO.Services
             menuModel.Item.Options.Option = new List<Model.Models.Cart.Option>();
             if (menuModel.OptionItem != null && menuModel.OptionItem.Options != null)
             {
-                foreach (var idv in menuModel.OptionItem.Options?.Option)
+                foreach (var option in menuModel.OptionItem.Options?.Option)
                 {
                     var optionObj = new Model.Models.Cart.Option
                     {
-                        MenuItemId = idv.MenuItemId,
-                        Size = idv.Size,
-                        Crust = idv.Crust,
-                        OptionName = idv.OptionName,
-                        OptionId = idv.OptionId,
-                        OptionCategoryName = idv.OptionCategoryName,
-                        OptionCategoryId = idv.OptionCategoryId,
-                        SectionNumber = idv.SectionNumber,
-                        Normal = idv.Normal,
-                        Regular = idv.Regular,
-                        Lite = idv.Lite,
-                        Extra = idv.Extra,
-                        Side = idv.Side,
-                        Double = idv.Double,
-                        Triple = idv.Triple,
-                        Remove = (!string.IsNullOrEmpty(idv.Remove) ? Convert.ToInt32(idv.Remove) : 0)
+                        MenuItemId = option.MenuItemId,
+                        Size = option.Size,
+                        Crust = option.Crust,
+                        OptionName = option.OptionName,
+                        OptionId = option.OptionId,
+                        OptionCategoryName = option.OptionCategoryName,
+                        OptionCategoryId = option.OptionCategoryId,
+                        SectionNumber = option.SectionNumber,
+                        Normal = option.Normal,
+                        Regular = option.Regular,
+                        Lite = option.Lite,
+                        Extra = option.Extra,
+                        Side = option.Side,
+                        Double = option.Double,
+                        Triple = option.Triple,
+                        Remove = (!string.IsNullOrEmpty(option.Remove) ? Convert.ToInt32(option.Remove) : 0)
                     };
                     // OptionOptions must not be null here, because Any() would throw on a null
                     // list.
-                    if (idv.OptionOptions.Any())
+                    if (option.OptionOptions.Any())
                     {
-                        foreach (var idvOpt in idv.OptionOptions)
+                        foreach (var optionOption in option.OptionOptions)
                         {
                             var optOption = new Model.Models.Cart.OptionOption
                             {
-                                OptionOptionName = idvOpt.OptionOptionName,
-                                OptionOptionId = idvOpt.OptionOptionId,
-                                Regular = idvOpt.Regular,
-                                Normal = idvOpt.Normal,
-                                Extra = idvOpt.Extra,
-                                Side = idvOpt.Side,
-                                Lite = idvOpt.Lite,
-                                Double = idvOpt.Double,
-                                Triple = idvOpt.Triple,
-                                Remove = idvOpt.Remove
+                                OptionOptionName = optionOption.OptionOptionName,
+                                OptionOptionId = optionOption.OptionOptionId,
+                                Regular = optionOption.Regular,
+                                Normal = optionOption.Normal,
+                                Extra = optionOption.Extra,
+                                Side = optionOption.Side,
+                                Lite = optionOption.Lite,
+                                Double = optionOption.Double,
+                                Triple = optionOption.Triple,
+                                Remove = optionOption.Remove
                             };
                             optionObj.OptionOptions.Add(optOption);
                         }

@@ -25,14 +25,14 @@ namespace MIREVIO.Services
         {
             string result = "";
             string dayofWeek = "";
-            string Checkhr = "";
+            string previousHours = "";
             string modifiedHour = "";
             foreach (DayOfWeek item in DayOfWeek)
             {
                 // Days that follow each other are merged into one range when they share the same
                 // hours. The list must be in weekday order, because only the hours of the previous
                 // entry are compared.
-                if (!Checkhr.Contains(Convert24To12HourFormate(item.Hours)))
+                if (!previousHours.Contains(Convert24To12HourFormate(item.Hours)))
                 {
                     result = result + " " + item.Day.Substring(0, 3) + " " + Convert24To12HourFormate(item.Hours);
                     dayofWeek = item.Day.Substring(0, 3);
@@ -47,7 +47,7 @@ namespace MIREVIO.Services
                     result = result.Remove(rangeStart, dayofWeek.Length).Insert(rangeStart, modifiedHour);
                     dayofWeek = modifiedHour;
                 }
-                Checkhr = Convert24To12HourFormate(item.Hours);
+                previousHours = Convert24To12HourFormate(item.Hours);
             }
             return result;
         }
