@@ -46,7 +46,7 @@ namespace MIREVIO.Components
 
         private string show = "";
         private string display = "none";
-        private string modelshow = "";
+        private string modalShow = "";
         private string cartError = "";
         private CustomerOrder couponCustomerOrder = new CustomerOrder();
         private string amazonURL { get; set; }
@@ -67,7 +67,7 @@ namespace MIREVIO.Components
             if (isItemSuggestion)
             {
                 builder.OpenElement(0, "div");
-                builder.AddAttribute(1, "class", "modal fade product-detail-modal add--coupon-modal single_add_coupon_modal " + show + " " + modelshow);
+                builder.AddAttribute(1, "class", "modal fade product-detail-modal add--coupon-modal single_add_coupon_modal " + show + " " + modalShow);
                 builder.AddAttribute(2, "id", "single_add_coupon_modal");
                 builder.AddAttribute(3, "tabindex", "-1");
                 builder.AddAttribute(4, "role", "dialog");
@@ -192,7 +192,7 @@ namespace MIREVIO.Components
             {
                 builder.OpenElement(68, "div");
                 builder.AddAttribute(69, "data-testid", "close-popup-btn-click");
-                builder.AddAttribute(70, "class", "modal fade product-detail-modal product-details add--coupon-modal " + show + " " + modelshow);
+                builder.AddAttribute(70, "class", "modal fade product-detail-modal product-details add--coupon-modal " + show + " " + modalShow);
                 builder.AddAttribute(71, "id", "add_coupon_modal");
                 builder.AddAttribute(72, "tabindex", "-1");
                 builder.AddAttribute(73, "aria-labelledby", "attentionTitle");
@@ -729,7 +729,7 @@ namespace MIREVIO.Components
             {
                 show = "show";
                 display = "block";
-                modelshow = "modal-open-overflow";
+                modalShow = "modal-open-overflow";
                 activeAccordion = 0;
                 showBackdrop = true;
                 cartError = "";
@@ -772,7 +772,7 @@ namespace MIREVIO.Components
         {
             show = "";
             display = "none";
-            modelshow = "";
+            modalShow = "";
             showLoader = false;
             showBackdrop = false;
             // Always clears the coupon-order flag, even when an add left it set, so a hidden popup

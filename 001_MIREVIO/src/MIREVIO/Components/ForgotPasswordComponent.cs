@@ -30,7 +30,7 @@ namespace MIREVIO.Components
         {
             builder.OpenElement(0, "div");
             builder.AddAttribute(1, "data-testid", "close-popup-one-btn-click");
-            builder.AddAttribute(2, "class", "modal fade product-detail-modal for--llr-model " + show + " " + modelshow);
+            builder.AddAttribute(2, "class", "modal fade product-detail-modal for--llr-model " + show + " " + modalShow);
             builder.AddAttribute(3, "tabindex", "-1");
             builder.AddAttribute(4, "role", "dialog");
             builder.AddAttribute(5, "aria-labelledby", "attentionTitle");
@@ -185,7 +185,7 @@ namespace MIREVIO.Components
             emailRequiredShow = "none";
             emailInvalidShow = "none";
             show = "show";
-            modelshow = "modal-open-overflow";
+            modalShow = "modal-open-overflow";
             display = "block";
             showBackdrop = true;
             StateHasChanged();
@@ -198,7 +198,7 @@ namespace MIREVIO.Components
         public void Hide()
         {
             show = "";
-            modelshow = "";
+            modalShow = "";
             display = "none";
             sendBtnShow = true;
             showLoader = false;
@@ -327,7 +327,7 @@ namespace MIREVIO.Components
         private bool displaySpinner;
         private bool showLoader;
         private string show = "";
-        private string modelshow = "";
+        private string modalShow = "";
         private bool areaHidden = true;
         private string display = "none";
         private ForgotPassword forgotPassword = new ForgotPassword();

@@ -51,7 +51,7 @@ public partial class LoginComponent : ComponentBase
     [Inject]
     private IUserService userService { get; set; } = null!;
     string show = "";
-    string modelshow = "";
+    string modalShow = "";
     private bool areaHidden = true;
     string display = "none";
     LoginRequest loginRequest = new LoginRequest();
@@ -79,7 +79,7 @@ public partial class LoginComponent : ComponentBase
         invalidCreds = "none";
 
         show = "show";
-        modelshow = "modal-open-overflow";
+        modalShow = "modal-open-overflow";
         display = "block";
 
         // ToasterSuccess is a one-shot flag. It is cleared right after use so the password-changed
@@ -95,7 +95,7 @@ public partial class LoginComponent : ComponentBase
     public void Hide()
     {
         show = "";
-        modelshow = "";
+        modalShow = "";
         display = "none";
         showBackdrop = false;
         StateHasChanged();

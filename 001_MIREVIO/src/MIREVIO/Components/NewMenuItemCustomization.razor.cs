@@ -98,7 +98,7 @@ namespace MIREVIO.Components
             int itemPoints = 0, string strPointItemPrice = "0.00", bool isParmTwistItem = false)
         {
             show = "show";
-            modelshow = "modal-open-overflow";
+            modalShow = "modal-open-overflow";
             display = "block";
             showBackdrop = true;
             itemInstructionData = new List<string>();
@@ -158,7 +158,7 @@ namespace MIREVIO.Components
             if (!isOptionAsMenuItemCustomizationOpen)
             {
                 show = string.Empty;
-                modelshow = string.Empty;
+                modalShow = string.Empty;
                 display = "none";
                 showBackdrop = false;
                 customizeMenuModel = new CustomizeMenuModel();

@@ -36,7 +36,7 @@ namespace MIREVIO.Components
         private OptionItem optionOptionItem = new OptionItem();
         private List<HalfAndHalfPizzaItems> halfAndHalfPizzaItems = new List<HalfAndHalfPizzaItems>();
         private string show = string.Empty;
-        private string modelshow = string.Empty;
+        private string modalShow = string.Empty;
         bool areaHidden = true;
         private string display = "none";
         private string specialInstructionsLengthShow = "none";

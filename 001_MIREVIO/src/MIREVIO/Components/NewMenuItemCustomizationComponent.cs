@@ -26,11 +26,11 @@ namespace MIREVIO.Components
         // Nothing is rendered until a model with a MenuItemId exists. Every later access to
         // customizeMenuModel in this block relies on that guard.
         if ((customizeMenuModel != null && !string.IsNullOrEmpty(customizeMenuModel.MenuItemId))) {__builder.OpenElement(0, "div");
-// The show and modelshow fields feed the modal's CSS classes. Together with display, areaHidden
+// The show and modalShow fields feed the modal's CSS classes. Together with display, areaHidden
 // and showBackdrop they decide whether the dialog is visible.
 __builder.AddAttribute(1, "class", "modal fade product-detail-modal " + (
                  show +( " " +
-                              modelshow 
+                              modalShow 
                         ) 
                   ));
 // The id joins ModelId, category id and item id with underscores, for example "M" + "_" + "3" +

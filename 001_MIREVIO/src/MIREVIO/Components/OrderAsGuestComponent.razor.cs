@@ -41,7 +41,7 @@ namespace MIREVIO.Components
         private bool isInsideMainContentBlock;
         private bool displaySpinner;
         private string show = "";
-        private string modelshow = "";
+        private string modalShow = "";
         private bool areaHidden = true;
         private string display = "none";
         private OrderAsGuest OrderAsGuest = new OrderAsGuest();
@@ -64,7 +64,7 @@ namespace MIREVIO.Components
             // Modal wrapper; clicking outside the content closes it.
             builder.OpenElement(0, "div");
             builder.AddAttribute(1, "data-testid", "click-to-close-btn-click");
-            builder.AddAttribute(2, "class", $"modal fade product-detail-modal auto--height {show} {modelshow}");
+            builder.AddAttribute(2, "class", $"modal fade product-detail-modal auto--height {show} {modalShow}");
             builder.AddAttribute(3, "tabindex", "-1");
             builder.AddAttribute(4, "role", "dialog");
             builder.AddAttribute(5, "aria-labelledby", "attentionTitle");
@@ -263,7 +263,7 @@ namespace MIREVIO.Components
             emailRequiredShow = "none";
             emailInvalidShow = "none";
             show = "show";
-            modelshow = "modal-open-overflow";
+            modalShow = "modal-open-overflow";
             display = "block";
             nameLengthShow = "none";
             emailLengthShow = "none";
@@ -303,7 +303,7 @@ namespace MIREVIO.Components
         public void Hide()
         {
             show = "";
-            modelshow = "";
+            modalShow = "";
             display = "none";
             showBackdrop = false;
         }

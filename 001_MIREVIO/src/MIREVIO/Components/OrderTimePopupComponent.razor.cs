@@ -72,7 +72,7 @@ namespace MIREVIO.Components
         private OrderTypeTimeChangeErrorComponent orderTypeTimeChangeErrorComponent { get; set; }
 
         string show = "";
-        string modelshow = "";
+        string modalShow = "";
         bool areaHidden = true;
         string display = "none";
         string ASAPTime = "0";
@@ -116,7 +116,7 @@ namespace MIREVIO.Components
             showBackdrop = true;
 
             show = "show";
-            modelshow = "modal-open-overflow";
+            modalShow = "modal-open-overflow";
             display = "block";
 
             ordertimeAndTypeChangeError = string.Empty;
@@ -293,7 +293,7 @@ namespace MIREVIO.Components
         {
             #region  close popup css
             show = "";
-            modelshow = "";
+            modalShow = "";
             display = "none";
             #endregion
 

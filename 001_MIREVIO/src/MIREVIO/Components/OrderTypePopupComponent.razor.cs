@@ -85,7 +85,7 @@ namespace MIREVIO.Components
         private bool isproceedShow, displaySpinner;
 
         //Validation
-        private string show = "", modelshow = "", display = "none", addressValidation = "none", validAddressValidation = "none", cityStateValidation = "none", zipcodeValidation = "none";
+        private string show = "", modalShow = "", display = "none", addressValidation = "none", validAddressValidation = "none", cityStateValidation = "none", zipcodeValidation = "none";
 
         //Send Latitude Longitude
         private string Latitude = string.Empty;
@@ -195,7 +195,7 @@ namespace MIREVIO.Components
                 {
                     showBackdrop = true;
                     show = "show";
-                    modelshow = "modal-open-overflow";
+                    modalShow = "modal-open-overflow";
                     display = "block";
                     showASAP = ProcessTime.ShowASAP;
                     showDeliveryLater = ProcessTime.ShowDelivLater;
@@ -281,7 +281,7 @@ namespace MIREVIO.Components
         public void Hide()
         {
             show = "";
-            modelshow = "";
+            modalShow = "";
             display = "none";
             showBackdrop = false;
         }

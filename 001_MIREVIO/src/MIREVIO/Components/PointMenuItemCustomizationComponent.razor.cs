@@ -53,7 +53,7 @@ namespace MIREVIO.Components
 
         string show = "";
         string display = "none";
-        string modelshow = "";
+        string modalShow = "";
         string activeAccordion = "";
         string cartError = "";
         bool showBackdrop;
@@ -84,9 +84,9 @@ namespace MIREVIO.Components
         {
             builder.OpenElement(0, "div");
             builder.AddAttribute(1, "data-testid", "confirmation-btn-click");
-            // The show and modelshow fields are appended to the modal's class list; Show and Hide
+            // The show and modalShow fields are appended to the modal's class list; Show and Hide
             // toggle them together with display and showBackdrop to open and close the dialog.
-            builder.AddAttribute(2, "class", "modal fade product-detail-modal product-details add--coupon-modal " + show + " " + modelshow);
+            builder.AddAttribute(2, "class", "modal fade product-detail-modal product-details add--coupon-modal " + show + " " + modalShow);
             builder.AddAttribute(3, "id", "add_coupon_modal");
             builder.AddAttribute(4, "tabindex", "-1");
             builder.AddAttribute(5, "aria-labelledby", "attentionTitle");
@@ -380,7 +380,7 @@ namespace MIREVIO.Components
             pointMenuCategoryItems = BindCategoryItemList();
             show = "show";
             display = "block";
-            modelshow = "modal-open-overflow";
+            modalShow = "modal-open-overflow";
             activeAccordion = "";
             userpointReward = userReward;
             showBackdrop = true;
@@ -394,7 +394,7 @@ namespace MIREVIO.Components
         {
             show = "";
             display = "none";
-            modelshow = "";
+            modalShow = "";
             showBackdrop = false;
             customerOrder.IsCouponOrder = false;
         }

@@ -24,9 +24,9 @@ namespace MIREVIO.Components
         /// </summary>
         private string show = "";
         /// <summary>
-        /// the modelshow
+        /// the modalShow
         /// </summary>
-        private string modelshow = "";
+        private string modalShow = "";
 
         /// <summary>
         /// the areaHidden
@@ -186,7 +186,7 @@ namespace MIREVIO.Components
             // own numbers, so toggling them does not shift their siblings.
             builder.OpenElement(0, "div");
             builder.AddAttribute(1, "data-testid", "click-to-close-btn-click");
-            builder.AddAttribute(2, "class", "modal fade product-detail-modal for--llr-model " + show + " " + modelshow);
+            builder.AddAttribute(2, "class", "modal fade product-detail-modal for--llr-model " + show + " " + modalShow);
             builder.AddAttribute(3, "tabindex", "-1");
             builder.AddAttribute(4, "role", "dialog");
             builder.AddAttribute(5, "aria-labelledby", "attentionTitle");
@@ -588,7 +588,7 @@ namespace MIREVIO.Components
             // These four values together make the modal visible: the CSS classes, display:block
             // and the backdrop. Hide reverses all four.
             show = "show";
-            modelshow = "modal-open-overflow";
+            modalShow = "modal-open-overflow";
             display = "block";
             showBackdrop = true;
 
@@ -612,7 +612,7 @@ namespace MIREVIO.Components
         public void Hide()
         {
             show = "";
-            modelshow = "";
+            modalShow = "";
             display = "none";
             // Closing always restores the Register button and hides the loader, so reopening never
             // shows a stuck submit state.

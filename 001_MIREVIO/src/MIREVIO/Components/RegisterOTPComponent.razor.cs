@@ -24,7 +24,7 @@ namespace MIREVIO.Components
     public class RegisterOTPComponent : ComponentBase
     {
         private string show = "";
-        private string modelshow = "";
+        private string modalShow = "";
         private bool areaHidden = true;
         private string display = "none";
         private string OTPRequiredShow = "none";
@@ -61,7 +61,7 @@ namespace MIREVIO.Components
         {
             builder.OpenElement(0, "div");
             builder.AddAttribute(1, "data-testid", "click-to-close-btn-click");
-            builder.AddAttribute(2, "class", "modal fade product-detail-modal auto--height " + show + " " + modelshow);
+            builder.AddAttribute(2, "class", "modal fade product-detail-modal auto--height " + show + " " + modalShow);
             builder.AddAttribute(3, "tabindex", "-1");
             builder.AddAttribute(4, "role", "dialog");
             builder.AddAttribute(5, "aria-labelledby", "attentionTitle");
@@ -213,7 +213,7 @@ namespace MIREVIO.Components
             otpResend = "";
             OTPRequiredShow = "none";
             show = "show";
-            modelshow = "modal-open-overflow";
+            modalShow = "modal-open-overflow";
             display = "block";
             toastService.ShowInfo("Activation code sent successfully, Please check mail", "Activation Code");
             showBackdrop = true;
@@ -225,7 +225,7 @@ namespace MIREVIO.Components
         public void Hide()
         {
             show = "";
-            modelshow = "";
+            modalShow = "";
             display = "none";
             otpResendBtnShow = true;
             showLoader = false;

@@ -23,7 +23,7 @@ namespace MIREVIO.Components
         /// markup concatenates directly into class and style attributes.
         /// </summary>
         private string show = "";
-        private string modelshow = "";
+        private string modalShow = "";
         private bool areaHidden = true;
         private string display = "none";
 
@@ -79,7 +79,7 @@ namespace MIREVIO.Components
             __builder.AddAttribute(1, "data-testid", "click-to-close-btn-click");
             // The classes "show" and "modal-open-overflow" are added by Show and removed by Hide.
             // Together with the display style they decide whether the modal is visible.
-            __builder.AddAttribute(2, "class", "modal fade product-detail-modal for--llr-model " + show + " " + modelshow);
+            __builder.AddAttribute(2, "class", "modal fade product-detail-modal for--llr-model " + show + " " + modalShow);
             __builder.AddAttribute(3, "tabindex", "-1");
             __builder.AddAttribute(4, "role", "dialog");
             __builder.AddAttribute(5, "aria-labelledby", "attentionTitle");
@@ -329,7 +329,7 @@ namespace MIREVIO.Components
             activationCodeShow = "none";
 
             show = "show";
-            modelshow = "modal-open-overflow";
+            modalShow = "modal-open-overflow";
             display = "block";
 
             // The toast appears in the BlazoredToasts container that this component renders
@@ -347,7 +347,7 @@ namespace MIREVIO.Components
         public void Hide()
         {
             show = "";
-            modelshow = "";
+            modalShow = "";
             display = "none";
             resetPasswordBtnShow = true;
             showLoader = false;
