@@ -19,7 +19,7 @@ namespace MIREVIO.Tests
             var order = new CustomerOrder { OrderType = "TakeOut", OrderPeriod = "ASAP", MenuItemId = "101", MenuCategoryId = "10" };
             var popup = site.Context.Render<NewMenuItemCustomizationComponent>(p => p
                 .Add(c => c.MenuModel, menu).Add(c => c.OperationSetupModel, setup).Add(c => c.customerOrder, order)
-                .Add(c => c.ModelId, "CustomizeIndexModel"));
+                .Add(c => c.ModalId, "CustomizeIndexModel"));
             await popup.InvokeAsync(() => popup.Instance.Show());
             popup.WaitForAssertion(() => Assert.Contains("$ 10.00", popup.Markup), TimeSpan.FromSeconds(10));
 

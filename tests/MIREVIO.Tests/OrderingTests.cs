@@ -44,7 +44,7 @@ namespace MIREVIO.Tests
             var setup = await site.Get<IOperationSetupService>().GetSetupDataConfig();
             var popup = site.Context.Render<NewMenuItemCustomizationComponent>(p => p
                 .Add(c => c.MenuModel, menu).Add(c => c.OperationSetupModel, setup).Add(c => c.customerOrder, order)
-                .Add(c => c.ModelId, "CustomizeIndexModel").Add(c => c.IsCartEdit, isCartEdit));
+                .Add(c => c.ModalId, "CustomizeIndexModel").Add(c => c.IsCartEdit, isCartEdit));
             await popup.InvokeAsync(() => popup.Instance.Show());
             popup.WaitForAssertion(() => Assert.Contains("$ " + price, popup.Markup), Wait);
             return popup;

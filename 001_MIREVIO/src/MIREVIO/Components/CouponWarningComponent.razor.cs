@@ -425,7 +425,7 @@ namespace MIREVIO.Components
             builder.AddAttribute(267, "OperationSetupModel", OperationSetup);
             builder.AddAttribute(268, "IsCartEdit", false);
             builder.AddAttribute(269, "OnCouponTempCartChange", EventCallback.Factory.Create<string>(this, TempCouponCartChanged));
-            builder.AddAttribute(270, "ModelId", "CustomizeCouponModel");
+            builder.AddAttribute(270, "ModalId", "CustomizeCouponModel");
             builder.AddAttribute(271, "customerCouponOrder", couponCustomerOrder);
             builder.AddComponentReferenceCapture(272, value => newMenuItemCustomizationComponentPopup = (NewMenuItemCustomizationComponent)value);
             builder.CloseComponent();

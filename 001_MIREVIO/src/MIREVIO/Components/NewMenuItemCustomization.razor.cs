@@ -140,11 +140,11 @@ namespace MIREVIO.Components
             if (isModalShow)
             {
                 isModalShow = false;
-                await JsRuntime.InvokeVoidAsync("DestroySelect2", "#" + ModelId + "_" + customizeMenuModel.MenuItemId);
+                await JsRuntime.InvokeVoidAsync("DestroySelect2", "#" + ModalId + "_" + customizeMenuModel.MenuItemId);
                 if (OperationSetupModel?.ItemInstructionMethod?.ToLower() == "item")
                     isCustomTagAllowed = false;
-                await JsRuntime.InvokeVoidAsync("multipleSelectInitialize", "#" + ModelId + "_" + customizeMenuModel.MenuItemId, "",
-                    "#" + ModelId + "_" + customizeMenuModel.MenuCategoryId + "_" + customizeMenuModel.MenuItemId, isCustomTagAllowed);
+                await JsRuntime.InvokeVoidAsync("multipleSelectInitialize", "#" + ModalId + "_" + customizeMenuModel.MenuItemId, "",
+                    "#" + ModalId + "_" + customizeMenuModel.MenuCategoryId + "_" + customizeMenuModel.MenuItemId, isCustomTagAllowed);
                 ItemInstructionSetup();
                 await SetOrderInstruction();
             }
@@ -162,7 +162,7 @@ namespace MIREVIO.Components
                 display = "none";
                 showBackdrop = false;
                 customizeMenuModel = new CustomizeMenuModel();
-                ModelId = string.Empty;
+                ModalId = string.Empty;
                 validateCouponOption = null;
                 itemPointsVal = 0;
                 strPointItemPriceVal = string.Empty;

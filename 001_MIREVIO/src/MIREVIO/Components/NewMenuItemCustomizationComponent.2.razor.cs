@@ -493,7 +493,7 @@ namespace MIREVIO.Components
             {
                 selectedValuesArr = selectedValues.Split(',');
             }
-            await JsRuntime.InvokeVoidAsync("setMultipleSelectionValues", $"#{ModelId}_{customizeMenuModel.MenuItemId}", selectedValuesArr);
+            await JsRuntime.InvokeVoidAsync("setMultipleSelectionValues", $"#{ModalId}_{customizeMenuModel.MenuItemId}", selectedValuesArr);
             StateHasChanged();
         }
         //Item Instructions Save Event - Saves the option to the choosen item 
@@ -501,7 +501,7 @@ namespace MIREVIO.Components
         {
             if (customizeMenuModel != null)
             {
-                var specialInstructions = await JsRuntime.InvokeAsync<string[]>("getMultipleSelectionValues", $"#{ModelId}_{customizeMenuModel.MenuItemId}");
+                var specialInstructions = await JsRuntime.InvokeAsync<string[]>("getMultipleSelectionValues", $"#{ModalId}_{customizeMenuModel.MenuItemId}");
                 // An empty selection clears the saved instructions.
                 customizeMenuModel.SpecialInstructions = string.Join(",", specialInstructions);
             }

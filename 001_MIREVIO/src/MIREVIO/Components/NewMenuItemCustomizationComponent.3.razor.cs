@@ -18,7 +18,7 @@ namespace MIREVIO.Components
 {
     public partial class NewMenuItemCustomizationComponent
     {
-        [Parameter] public string ModelId { get; set; } = "add_instruction_modal";
+        [Parameter] public string ModalId { get; set; } = "add_instruction_modal";
         [Inject] private ILocalStorageService localStorage { get; set; }
         [Inject] private IPromotionService promotionService { get; set; }
         [Inject] private IJSRuntime JsRuntime { get; set; }
@@ -55,13 +55,13 @@ namespace MIREVIO.Components
 
         /// <summary>
         /// Checks the special-instruction text gathered from the multi-select element whose id is
-        /// ModelId plus "_" plus the menu item id. Both checks always run, so both error messages
+        /// ModalId plus "_" plus the menu item id. Both checks always run, so both error messages
         /// can be shown at once; returns false if either fails.
         /// </summary>
         public async Task<bool> ValidateInstructions()
         {
             bool isValid = true;
-            string[] itemValues = await JsRuntime.InvokeAsync<string[]>("getMultipleSelectionValues", "#" + ModelId + "_" + customizeMenuModel.MenuItemId);
+            string[] itemValues = await JsRuntime.InvokeAsync<string[]>("getMultipleSelectionValues", "#" + ModalId + "_" + customizeMenuModel.MenuItemId);
             // The selected values are joined with no separator, so the 200-character limit applies
             // to the combined text. For example, three values of 70 characters each give 210 and
             // fail.

@@ -33,10 +33,10 @@ __builder.AddAttribute(1, "class", "modal fade product-detail-modal " + (
                               modalShow 
                         ) 
                   ));
-// The id joins ModelId, category id and item id with underscores, for example "M" + "_" + "3" +
+// The id joins ModalId, category id and item id with underscores, for example "M" + "_" + "3" +
 // "_" + "12" gives "M_3_12". This keeps ids unique when several dialogs are on the page.
 __builder.AddAttribute(2, "id", 
-                    ModelId +( "_" +(
+                    ModalId +( "_" +(
                       customizeMenuModel.MenuCategoryId +( "_" +(
                         customizeMenuModel.MenuItemId 
                     )))) 
@@ -1789,10 +1789,10 @@ __builder.AddAttribute(692, "class", "form-group");
 __builder.OpenElement(693, "div");
 __builder.AddAttribute(694, "class", "multi-select-block");
 __builder.OpenElement(695, "select");
-// The select id is ModelId + "_" + MenuItemId. It identifies this item's instruction control
+// The select id is ModalId + "_" + MenuItemId. It identifies this item's instruction control
 // within the page.
-__builder.AddAttribute(696, "data-testid", ModelId +( "_" + customizeMenuModel.MenuItemId ));
-__builder.AddAttribute(697, "id", ModelId +( "_" + customizeMenuModel.MenuItemId ));
+__builder.AddAttribute(696, "data-testid", ModalId +( "_" + customizeMenuModel.MenuItemId ));
+__builder.AddAttribute(697, "id", ModalId +( "_" + customizeMenuModel.MenuItemId ));
 __builder.AddAttribute(698, "class", "multi-select-control");
 __builder.AddAttribute(699, "name", "orderInstruction[]");
 __builder.AddAttribute(700, "multiple", "multiple");

@@ -319,7 +319,7 @@ namespace MIREVIO.Components
             builder.AddAttribute(135, "IsCartEdit", false);
             builder.AddAttribute(136, "IsRewardAdded", EventCallback.Factory.Create<MIREVIO.Model.Models.Reward.UserReward>(this, IsRewardAdded));
             builder.AddAttribute(137, "RewardPopupClose", EventCallback.Factory.Create<bool>(this, Hide));
-            builder.AddAttribute(138, "ModelId", "LoyaltyPointModel");
+            builder.AddAttribute(138, "ModalId", "LoyaltyPointModel");
             builder.AddComponentReferenceCapture(139, value => newMenuItemCustomizationComponentPopup = (NewMenuItemCustomizationComponent)value);
             builder.CloseComponent();
             builder.AddMarkupContent(140, "\n\n");
