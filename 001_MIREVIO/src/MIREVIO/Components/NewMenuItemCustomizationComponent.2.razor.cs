@@ -82,7 +82,7 @@ namespace MIREVIO.Components
                     // applies here even when userReward is null.
                     if (userRewardObj != null)
                     {
-                        customizeMenuModel.LoyaltyPoints = (double)itemPointsVal;
+                        customizeMenuModel.LoyaltyPoints = itemPointsVal;
                         customizeMenuModel.LoyaltyDiscount = Convert.ToDouble(strPointItemPriceVal);
                         customizeMenuModel.LoyaltyProgramId = userRewardObj.LoyaltyProgramId;
                     }

@@ -66,9 +66,9 @@ namespace MIREVIO.Pages
 
             builder.OpenComponent<HeaderComponent>(5);
             builder.AddAttribute(6, "UserName", loggedInUserName);
-            builder.AddAttribute(7, "OperationSetup", (object)operationSetup);
-            builder.AddAttribute(8, "CustomerOrder", (object)customerOrder);
-            builder.AddAttribute(9, "ProcessTime", (object)processTime);
+            builder.AddAttribute(7, "OperationSetup", operationSetup);
+            builder.AddAttribute(8, "CustomerOrder", customerOrder);
+            builder.AddAttribute(9, "ProcessTime", processTime);
             builder.AddAttribute(10, "RewardMenuShow", noAction);
             builder.AddAttribute(11, "CustomerLoginEvent", noAction);
             builder.AddAttribute(12, "PromotionEvent", noAction);
