@@ -79,8 +79,7 @@ namespace MIREVIO.Components
 
         protected override async Task OnAfterRenderAsync(bool firstRender)
         {
-            string amazonURLstring = await localStorage.GetItemAsStringAsync("AmazonURL");
-            amazonURL = amazonURLstring;
+            amazonURL = await localStorage.GetItemAsStringAsync("AmazonURL");
 
             if (firstRender)
             {

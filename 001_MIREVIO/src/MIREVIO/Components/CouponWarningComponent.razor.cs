@@ -713,8 +713,7 @@ namespace MIREVIO.Components
             var addCouponOption = validateCoupon.ValidateCouponOptions.Where(s => s.IsAdded).ToList();
             var addPartialCoupon = validateCoupon.ValidateCouponOptions.Where(s => s.IsPartiallyAdded).ToList();
 
-            var amazonURLResult = await localStorage.GetItemAsStringAsync("AmazonURL");
-            amazonURL = amazonURLResult;
+            amazonURL = await localStorage.GetItemAsStringAsync("AmazonURL");
 
             // The Add To Cart button is enabled once the added and partly added sections together
             // equal TotalItems, or when the partly added sections alone equal it.
@@ -880,9 +879,7 @@ namespace MIREVIO.Components
             // not in the menu, and null for validCouponOption is not handled here.
             var validCouponOption = validateCoupon.ValidateCouponOptions.FirstOrDefault(s => s.ItemNumber == addedItem);
 
-            var imageFileName = MenuModel.MenuItems.Item.FirstOrDefault(s => s.MenuItemId == menuItemId).ImageFile;
-
-            validCouponOption.SelectedItemImage = imageFileName;
+            validCouponOption.SelectedItemImage = MenuModel.MenuItems.Item.FirstOrDefault(s => s.MenuItemId == menuItemId).ImageFile;
 
             // A partly added section keeps that state, so it stays counted as partly added and is
             // not counted twice.

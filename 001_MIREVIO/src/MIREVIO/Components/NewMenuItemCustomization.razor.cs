@@ -561,8 +561,7 @@ namespace MIREVIO.Components
                     // size or crust change or by Show.
                     if (string.IsNullOrEmpty(optionItem.MenuItemId))
                     {
-                        string modifiedCurrentMenuModelStr = JsonConvert.SerializeObject(customizeMenuModel);
-                        menuModelStrForPricingReload = modifiedCurrentMenuModelStr;
+                        menuModelStrForPricingReload = JsonConvert.SerializeObject(customizeMenuModel);
                         priceTimer.Dispose();
                         return;
                     }
@@ -611,8 +610,7 @@ namespace MIREVIO.Components
 
                     // The snapshot is taken after ItemPrice is written. Otherwise the new price
                     // alone would make the next tick see a change and price the item again.
-                    string modifiedCurrentMenuModelStrEnd = JsonConvert.SerializeObject(customizeMenuModel);
-                    menuModelStrForPricingReload = modifiedCurrentMenuModelStrEnd;
+                    menuModelStrForPricingReload = JsonConvert.SerializeObject(customizeMenuModel);
                     // The timer is restarted only on this path. An unchanged model, or an open
                     // option-as-menu-item dialog, leaves the current timer ticking.
                     CallPricingReloadTimer();

@@ -649,8 +649,7 @@ namespace MIREVIO.Components
                 if (selectedCategoryItem.IsParmTwistMenu)
                 {
                     //Retrieve the object from local storage
-                    var pointMenuCategoryItem = await localStorage.GetItemAsync<PointMenuCategoryItem>("PointMenuCategoryItem");
-                    selectedCategoryItem = pointMenuCategoryItem;
+                    selectedCategoryItem = await localStorage.GetItemAsync<PointMenuCategoryItem>("PointMenuCategoryItem");
                 }
                 Cart cart = cartService.GetCartDeserializeObj(cartSessionObj);
                 var userRewards = await localStorage.GetItemAsync<List<MIREVIO.Model.Models.Reward.UserReward>>("LoginUserRewards");
