@@ -122,8 +122,7 @@ namespace MIREVIO.Services
                                     // list; then DisplaySize is left unset.
                                     if (index >= 0 && index < sizeDisplayList.Count)
                                     {
-                                        string displaySize = sizeDisplayList.ElementAt(index).Trim();
-                                        ValidateCouponOptions.DisplaySize = displaySize;
+                                        ValidateCouponOptions.DisplaySize = sizeDisplayList.ElementAt(index).Trim();
                                     }
                                 }
                             }

@@ -2199,8 +2199,7 @@ namespace MIREVIO.Pages.CheckOut
             foreach (CustomizeMenuModel item in customerOrder.MenuItemCustomizations)
             {
                 string[] itemInstructionArray = await JsRuntime.InvokeAsync<string[]>("getMultipleSelectionValues", "#itemInstructions_" + item.ItemNumber);
-                string itemIntruction = string.Join(", ", itemInstructionArray);
-                item.SpecialInstructions = itemIntruction;
+                item.SpecialInstructions = string.Join(", ", itemInstructionArray);
             }
         }
 
@@ -2579,8 +2578,7 @@ namespace MIREVIO.Pages.CheckOut
         }
         private async Task OnSuccess()
         {
-            string reCaptchaText = await ReCaptchaComponent.GetResponseAsync();
-            reCAPTCHA_response = reCaptchaText; // Need for Mercury payment
+            reCAPTCHA_response = await ReCaptchaComponent.GetResponseAsync(); // Need for Mercury payment
             await RenderPaymentCard();
         }
         private async Task OnExpired()
