@@ -45,8 +45,7 @@ namespace MIREVIO.Services
                 {
                     return null;
                 }
-                var cart = await response.Content.ReadFromJsonAsync<Model.Models.Cart.Cart>();
-                return cart;
+                return await response.Content.ReadFromJsonAsync<Model.Models.Cart.Cart>();
             }
             else
             {

@@ -38,8 +38,7 @@ namespace MIREVIO.Services
             {
                 return null;
             }
-            var result = await response.Content.ReadFromJsonAsync<ItemPriceResponse>();
-            return result;
+            return await response.Content.ReadFromJsonAsync<ItemPriceResponse>();
         }
 
         /// <summary>

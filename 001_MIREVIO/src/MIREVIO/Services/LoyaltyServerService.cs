@@ -54,9 +54,7 @@ namespace MIREVIO.Services
             {
                 return null;
             }
-            var result = await response.Content.ReadFromJsonAsync<LoyaltyServerUserRewardResponse>();
-
-            return result;
+            return await response.Content.ReadFromJsonAsync<LoyaltyServerUserRewardResponse>();
         }
     }
 }

@@ -878,8 +878,7 @@ namespace MIREVIO.Services
             }
             else
             {
-                TimeSpan timeSpan = TimeSpan.Parse(timestr);
-                return timeSpan;
+                return TimeSpan.Parse(timestr);
             }
         }
 

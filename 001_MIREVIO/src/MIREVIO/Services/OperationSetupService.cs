@@ -102,8 +102,7 @@ namespace MIREVIO.Services
         {
             // The setup is read from the "OperationSetup" entry in browser local storage as a JSON
             // string. If nothing is stored, the deserialisation fails before any fetch happens.
-            var operationSetup = JsonConvert.DeserializeObject<Model.Models.OperationSetup.OperationSetup>(await _localStorage.GetItemAsync<string>("OperationSetup"));
-            return operationSetup;
+            return JsonConvert.DeserializeObject<Model.Models.OperationSetup.OperationSetup>(await _localStorage.GetItemAsync<string>("OperationSetup"));
         }
 
         public static T Deserialize<T>(string xmlString)

@@ -30,8 +30,7 @@ namespace MIREVIO.Services
             var dataResult = await _httpClient.GetStringAsync("api/Promotion/GetPromotions");
             if (dataResult != null)
             {
-                var promotionData = JsonConvert.DeserializeObject<CouponInfo>(dataResult);
-                return promotionData;
+                return JsonConvert.DeserializeObject<CouponInfo>(dataResult);
             }
             return null;
         }

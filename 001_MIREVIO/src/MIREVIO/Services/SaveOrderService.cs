@@ -60,8 +60,7 @@ namespace MIREVIO.Services
             // null branch is not the error path; HTTP failures surface as exceptions.
             if (response != null)
             {
-                var validateAddress = JsonConvert.DeserializeObject<ValidateAddress>(response);
-                return validateAddress;
+                return JsonConvert.DeserializeObject<ValidateAddress>(response);
             }
             return null;
         }
@@ -124,13 +123,11 @@ namespace MIREVIO.Services
 
         public string GetSaveOrderserializeObj(SaveOrderResponse saveOrderResponse)
         {
-            var saveOrder = JsonConvert.SerializeObject(saveOrderResponse);
-            return saveOrder;
+            return JsonConvert.SerializeObject(saveOrderResponse);
         }
         public SaveOrderResponse GetSaveOrderDeserializeObj(string saveOrderStringObj)
         {
-            var saveOrderResponse = JsonConvert.DeserializeObject<SaveOrderResponse>(saveOrderStringObj);
-            return saveOrderResponse;
+            return JsonConvert.DeserializeObject<SaveOrderResponse>(saveOrderStringObj);
         }
 
         public Task<HealthCheckOrderDetails> GetOrderDetails(DateTime requestedDateTime)
@@ -142,8 +139,7 @@ namespace MIREVIO.Services
             var response = await _httpClient.GetStringAsync("api/SaveOrder/OrderStatus?orderStatusTransactionId=" + orderStatusTransactionId);
             if (response != null)
             {
-                var orderStatus = JsonConvert.DeserializeObject<OrderStatus>(response);
-                return orderStatus;
+                return JsonConvert.DeserializeObject<OrderStatus>(response);
             }
             return null;
         }

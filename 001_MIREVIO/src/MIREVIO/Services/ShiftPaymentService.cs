@@ -66,8 +66,7 @@ namespace MIREVIO.Services
         {
             // Requests the client's base address root; the named client's base address decides
             // which service answers.
-            var iPAddress = await _httpUserClient.GetFromJsonAsync<IPAddress>("/");
-            return iPAddress;
+            return await _httpUserClient.GetFromJsonAsync<IPAddress>("/");
         }
 
         public async Task<ShiftPaymentMobileModel> GetMobileShiftPayment(string mobileShiftPaymentId)
@@ -76,8 +75,7 @@ namespace MIREVIO.Services
             // An empty body is treated like no data and returns null.
             if (!string.IsNullOrEmpty(response))
             {
-                var shiftPayment = JsonConvert.DeserializeObject<ShiftPaymentMobileModel>(response);
-                return shiftPayment;
+                return JsonConvert.DeserializeObject<ShiftPaymentMobileModel>(response);
             }
             return null;
         }
