@@ -16,7 +16,7 @@ using Index = MIREVIO.Pages.Index;
 namespace MIREVIO.Tests
 {
     /// <summary>
-    /// Accounts, contact and policy pages (jobs J15 to J21) as a visitor uses them from the menu
+    /// Accounts, contact and policy pages as a visitor uses them from the menu
     /// page's header, against the backend stand-in; its mails go to a folder of the test's own.
     /// </summary>
     public class AccountTests

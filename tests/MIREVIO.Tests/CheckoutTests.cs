@@ -20,7 +20,7 @@ using Newtonsoft.Json;
 namespace MIREVIO.Tests
 {
     /// <summary>
-    /// Checkout, payment and confirmation (jobs J11, J12, J26, J27) through the app's pages and
+    /// Checkout, payment and confirmation through the app's pages and
     /// services, against the backend stand-in and its card processor.
     /// </summary>
     public class CheckoutTests

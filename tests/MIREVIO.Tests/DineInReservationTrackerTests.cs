@@ -12,7 +12,7 @@ using Index = MIREVIO.Pages.Index;
 namespace MIREVIO.Tests
 {
     /// <summary>
-    /// Dine-in by QR code and table (J23), reservations (J24) and the order tracker (J25), against
+    /// Dine-in by QR code and table, reservations and the order tracker, against
     /// the backend stand-in.
     /// </summary>
     public class DineInReservationTrackerTests

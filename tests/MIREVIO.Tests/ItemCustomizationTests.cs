@@ -6,7 +6,7 @@ using MIREVIO.Service.Abstractions;
 namespace MIREVIO.Tests
 {
     /// <summary>
-    /// The item pop-up (job J6) as the menu page opens it, against the backend stand-in.
+    /// The item pop-up as the menu page opens it, against the backend stand-in.
     /// </summary>
     public class ItemCustomizationTests
     {

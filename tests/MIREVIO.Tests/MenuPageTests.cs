@@ -8,7 +8,7 @@ using Index = MIREVIO.Pages.Index;
 namespace MIREVIO.Tests
 {
     /// <summary>
-    /// The menu page (jobs J1, J2, J22) as a new visitor sees it, against the backend stand-in.
+    /// The menu page as a new visitor sees it, against the backend stand-in.
     /// </summary>
     public class MenuPageTests
     {

@@ -3,7 +3,7 @@ using MIREVIO.Service.Abstractions;
 namespace MIREVIO.Tests
 {
     /// <summary>
-    /// The customise-item model that the item pop-up (jobs J6, J7) is built on, from the stand-in's menu.
+    /// The customise-item model that the item pop-up is built on, from the stand-in's menu.
     /// </summary>
     public class MenuServiceTests
     {

@@ -11,7 +11,7 @@ using MIREVIO.Service.Abstractions;
 namespace MIREVIO.Tests
 {
     /// <summary>
-    /// Ordering (jobs J3 to J10): order type and time, items, customisation, cart and guest, through
+    /// Ordering: order type and time, items, customisation, cart and guest, through
     /// the app's pop-ups and menu page against the backend stand-in.
     /// </summary>
     public class OrderingTests

@@ -13,7 +13,7 @@ using Index = MIREVIO.Pages.Index;
 namespace MIREVIO.Tests
 {
     /// <summary>
-    /// Promotion coupons and loyalty rewards (jobs J13, J14) through the app's promotion service and
+    /// Promotion coupons and loyalty rewards through the app's promotion service and
     /// its coupon and points pop-ups, against the backend stand-in; the store's clock stands at 14:05,
     /// inside every coupon's hours.
     /// </summary>
