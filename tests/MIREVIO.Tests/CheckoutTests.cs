@@ -14,7 +14,7 @@ using MIREVIO.Model.Models.User;
 using MIREVIO.Pages.CheckOut;
 using MIREVIO.Pages.OrderCofirmation;
 using MIREVIO.Service.Abstractions;
-using MIREVIO.Shared.XamrinPhone;
+using MIREVIO.Shared.XamarinPhone;
 using Newtonsoft.Json;
 
 namespace MIREVIO.Tests
