@@ -640,7 +640,7 @@ namespace MIREVIO.Components
             return true;
         }
 
-        // The handlers that the markup (NewMenuItemCustomizationComponent.cs) binds, each joined to the
+        // The handlers that the markup (NewMenuItemCustomizationComponent.Markup.cs) binds, each joined to the
         // logic above.
 
         /// <summary>
