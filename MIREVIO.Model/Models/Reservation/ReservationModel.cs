@@ -85,9 +85,8 @@ namespace MIREVIO.Model.Models.Reservation
     }
 
     /// <summary>
-    /// This Items, which shares its name with the save-order Items, holds Item entries from
-    /// whatever type the name Item resolves to here, because this namespace declares no Item class
-    /// of its own.
+    /// This Items, which shares its name with the save-order Items, holds this namespace's own
+    /// Item entries (ReservationItemsAndSlots.cs).
     /// </summary>
     [XmlRoot(ElementName = "Items")]
     public class Items
