@@ -1576,11 +1576,7 @@ namespace MIREVIO.Pages.CheckOut
                     cart = await cartService.AddToCart(customerOrder, true);
                     await SetCartAndCustomerSessionObj();
                     await GetCartAndCustomerObj();
-                    if (tipSelectedBtn != 0 && tipSelectedBtn != -1)
-                    {
-                        CalculateTipAmount(Convert.ToDecimal(tipSelectedBtn));
-                    }
-                    await MakeCheckoutTotal();
+                    await AddSelectedTipToTotal();
                 }
                 if (isCouponDelete)
                 {
@@ -1639,6 +1635,16 @@ namespace MIREVIO.Pages.CheckOut
             {
                 cart.TipAmount = Convert.ToDecimal(tip).ToString();
             }
+        }
+        // A cart the server has just priced leaves the tip out of its Total: a percentage button's
+        // tip is worked out again on that total, and the tip is then added to it.
+        private async Task AddSelectedTipToTotal()
+        {
+            if (tipSelectedBtn != 0 && tipSelectedBtn != -1)
+            {
+                CalculateTipAmount(Convert.ToDecimal(tipSelectedBtn));
+            }
+            await MakeCheckoutTotal();
         }
         public async Task MakeCheckoutTotal()
         {
@@ -2140,11 +2146,7 @@ namespace MIREVIO.Pages.CheckOut
                         customerOrder.CouponInfo.Coupon.Add(promoRes);
                         customerOrder.NumOfCoupons = customerOrder.MenuItemCustomizations.Where(s => s.CouponId != null).GroupBy(p => p.CouponId).Count() + 1;
                         cart = await cartService.AddToCart(customerOrder, true);
-                        if (tipSelectedBtn != 0 && tipSelectedBtn != -1)
-                        {
-                            CalculateTipAmount(Convert.ToDecimal(tipSelectedBtn));
-                        }
-                        await MakeCheckoutTotal();
+                        await AddSelectedTipToTotal();
                         if (!string.IsNullOrWhiteSpace(cart?.DiscountAmount) && cart.DiscountAmount != "0.00")
                         {
                             promoApplied = true;
