@@ -89,6 +89,7 @@ namespace MIREVIO.Pages.CheckOut
         private List<string> acceptCreditCardsForShift4 = new List<string>();
         string allAppliedCoupons = string.Empty;
         private System.Threading.Timer loadTimer;
+        private string orderStatusContactMsg => "Sorry, something went wrong! Please contact the restaurant at " + operationSetup.PhoneNumber + " for the status of your order";
         bool isCheckoutTimeout = false;
         bool hideCloseButton = false;
         public string reCAPTCHA_response { get; set; } = string.Empty;
@@ -2042,7 +2043,7 @@ namespace MIREVIO.Pages.CheckOut
                         }
                         else
                         {
-                            apiError = "Sorry, something went wrong! Please contact the restaurant at " + operationSetup.PhoneNumber + " for the status of your order";
+                            apiError = orderStatusContactMsg;
                         }
                         displaySpinner = false;
                         warningComponent.Show();
@@ -2054,7 +2055,7 @@ namespace MIREVIO.Pages.CheckOut
                 isProcessOrderLoaderShow = false;
                 displaySpinner = false;
                 warningComponent.Show();
-                apiError = "Sorry, something went wrong! Please contact the restaurant at " + operationSetup.PhoneNumber + " for the status of your order";
+                apiError = orderStatusContactMsg;
             }
 
         }
