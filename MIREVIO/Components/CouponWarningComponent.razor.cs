@@ -1067,6 +1067,12 @@ namespace MIREVIO.Components
                                                 break;
                                             }
                                         }
+                                        // A stored line with nothing selected is the same line
+                                        // only when the pending line has nothing selected either.
+                                        else if (customizeMenuModel.CustomizeMenuOptions.Any(x => x.CustomizeMenuCategoryOptionsList.Any(y => y.Selected)))
+                                        {
+                                            continue;
+                                        }
 
                                         //Add Menu Option Quantity
                                         isNewCouponItemNotExists = false;

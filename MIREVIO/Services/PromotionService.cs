@@ -282,9 +282,8 @@ namespace MIREVIO.Services
                     }
                     if (!string.IsNullOrEmpty(item.DisplaySize) && customizeMenuItems != null && customizeMenuItems.Count() > 0)
                     {
-                        // Each candidate must have a selected display size. If no size is
-                        // selected, FirstOrDefault returns null and reading Text throws.
-                        customizeMenuItems = customizeMenuItems.Where(s => s.MenuItemAttributes.AvailableDisplaySizes.FirstOrDefault(c => c.Selected == true).Text == item.DisplaySize).ToList();
+                        // A candidate with no selected display size doesn't match.
+                        customizeMenuItems = customizeMenuItems.Where(s => s.MenuItemAttributes.AvailableDisplaySizes.FirstOrDefault(c => c.Selected == true)?.Text == item.DisplaySize).ToList();
                         if (customizeMenuItems.Count() > 0)
                         {
                             displaySizeMatch = true;

@@ -104,7 +104,7 @@ namespace MIREVIO.Tests
         }
 
         [Fact]
-        public async Task SameCouponAppliedTwiceRaisesItsLineAndCountsBothCoupons()
+        public async Task SameCouponAppliedAgainRaisesItsUnchangedLineAndCountsEachCoupon()
         {
             using var site = OpenStore();
             var order = await ApplyCoupon(site, await NewOrder(site, "TakeOut"), "C2OFF", new string[] { null });
@@ -113,6 +113,11 @@ namespace MIREVIO.Tests
             Assert.Equal(2, Assert.Single(order.MenuItemCustomizations).Quantity);
             Assert.Equal(2, order.CouponInfo.Coupon.Count);
             Assert.Equal("4.00", (await site.Get<ICartService>().AddToCart(order)).DiscountAmount);
+
+            // Once its sauce and cheese are taken off, that line is no longer the coupon's plain pizza.
+            order.MenuItemCustomizations[0].CustomizeMenuOptions.ForEach(o => o.CustomizeMenuCategoryOptionsList.ForEach(c => c.Selected = false));
+            order = await ApplyCoupon(site, order, "C2OFF", new string[] { null });
+            Assert.Equal(new[] { 2, 1 }, order.MenuItemCustomizations.Select(l => l.Quantity));
         }
 
         [Fact]
@@ -168,7 +173,9 @@ namespace MIREVIO.Tests
             var promotions = site.Get<IPromotionService>();
             var large = site.Get<IMenuService>().BuildMenuModel(menu, "101", false, "101", "Large");
             var small = site.Get<IMenuService>().BuildMenuModel(menu, "101", false, "101", "Small");
-            var order = new CustomerOrder { MenuItemCustomizations = new List<CustomizeMenuModel> { small, large } };
+            // A size the item doesn't have leaves none selected.
+            var unsized = site.Get<IMenuService>().BuildMenuModel(menu, "101", false, "101", "Family");
+            var order = new CustomerOrder { MenuItemCustomizations = new List<CustomizeMenuModel> { unsized, small, large } };
             var couponGuid = Guid.NewGuid();
 
             var options = promotions.CheckPartiallyAddedCouponItems(promotions.ValidateCoupon(order.MenuItemCustomizations, await GetCoupon(site, "C3PIZZA"), menu), order, menu, couponGuid);
