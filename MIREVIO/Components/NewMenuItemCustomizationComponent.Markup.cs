@@ -1924,6 +1924,13 @@ __builder.CloseElement();
 }
 __builder.OpenComponent<MIREVIO.Components.WarningComponent>(763);
 __builder.AddAttribute(764, "Body", (Microsoft.AspNetCore.Components.RenderFragment)((__builder2) => {
+__builder2.OpenElement(765, "div");
+__builder2.AddAttribute(766, "class", "middle-modal-content");
+__builder2.OpenElement(767, "div");
+__builder2.AddAttribute(768, "class", "error-note");
+__builder2.AddContent(769, warningError);
+__builder2.CloseElement();
+__builder2.CloseElement();
 }));
 // These captures keep references to the child dialogs so the component can call them directly. The
 // references are only set after the first render.

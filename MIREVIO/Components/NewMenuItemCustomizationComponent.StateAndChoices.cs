@@ -317,8 +317,8 @@ namespace MIREVIO.Components
 
         /// <summary>
         /// A value of 0 means that part is unchanged. Size is handled first because it resets
-        /// SelectedSizeCrust, and the crust then appends to it. For example, "Large" with "Thin"
-        /// gives "Large - Thin". The new choice is marked selected before the previous one, found
+        /// SelectedSizeCrust, and the crust then appends to it; a crust alone starts again from the
+        /// selected size. For example, "Large" with "Thin" gives "Large - Thin". The new choice is marked selected before the previous one, found
         /// as the other selected entry, is cleared.
         /// </summary>
         public void OnSizeCrustChange(int sizeVal, int crustVal)
@@ -347,6 +347,10 @@ namespace MIREVIO.Components
                 if (selectedCrust is not null)
                 {
                     selectedCrust.Selected = true;
+                    if (sizeVal == 0)
+                    {
+                        customizeMenuModel.MenuItemAttributes.SelectedSizeCrust = customizeMenuModel.MenuItemAttributes.AvailableDisplaySizes.FirstOrDefault(s => s.Selected)?.Text;
+                    }
                     customizeMenuModel.MenuItemAttributes.SelectedSizeCrust += " - " + selectedCrust.Text;
                     AvailableDisplayCrust unSelectedCrust = customizeMenuModel.MenuItemAttributes.AvailableDisplayCrusts.FirstOrDefault(s => s.Selected && s.Value != crustVal);
 
@@ -446,6 +450,7 @@ namespace MIREVIO.Components
                         holdCustomizeMenuModel.OptionAsMenuItemOptions.Add(menuOption);
                         if (customizeMenuModel.OptionAsMenuItemOptions.Any())
                         {
+                            menuOption.SelectedOptionOptions = string.Empty;
                             foreach (var item in customizeMenuModel.OptionAsMenuItemOptions)
                             {
                                 // Builds a "; " separated summary with one part per
@@ -618,6 +623,13 @@ namespace MIREVIO.Components
             }
             catch (Exception)
             {
+                // A failed call, such as a lost connection, is shown as an unanswered one; the
+                // snapshot is kept so polling goes on and the next choice is priced.
+                showPriceLoader = false;
+                warningError = "Sorry, something went wrong! Please contact the restaurant at " + OperationSetupModel.PhoneNumber;
+                warningComponent.Show();
+                menuModelStrForPricingReload = JsonConvert.SerializeObject(customizeMenuModel);
+                CallPricingReloadTimer();
             }
         }
 
