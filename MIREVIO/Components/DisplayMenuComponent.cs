@@ -343,6 +343,13 @@ namespace MIREVIO.Components
             {
                 RenderMenuSetupCategories(builder);
             }
+            // Promotions configured as the last category follow the others, where the category
+            // bar's Promotions link points.
+            if (operationSetup != null && !isDisplayMenuPage && operationSetup.PromoAsCategory == "1" && operationSetup.PromoCategoryOnTop == "0" &&
+                !showPromotionAsPage && !isUserRewardMenuCategoryClick)
+            {
+                RenderPromotions(builder);
+            }
             builder.CloseElement();
             builder.CloseElement();
         }

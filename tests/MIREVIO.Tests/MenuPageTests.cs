@@ -32,6 +32,16 @@ namespace MIREVIO.Tests
         }
 
         [Fact]
+        public void PromotionsSetAsTheLastCategoryFollowTheOthers()
+        {
+            using var site = new TestSite(("Store:PromoAsCategory", "1"), ("Store:PromoCategoryOnTop", "0"));
+            var page = site.OpenMenu();
+            page.WaitForAssertion(() => Assert.Contains("$2 off a Large Pizza", page.Markup), Wait);
+            Assert.Contains("3 Large Pizzas 20% off", page.Find("#Promotions").TextContent);
+            Assert.True(page.Markup.IndexOf("id=\"Promotions\"") > page.Markup.IndexOf("Fresh Lemonade"));
+        }
+
+        [Fact]
         public void ViewOnlyMenuHasNoOrderingControls()
         {
             using var site = new TestSite();
