@@ -912,6 +912,12 @@ namespace MIREVIO.Components
             {
                 await CallOnAddToCouponClick();
             }
+            else
+            {
+                // A checkout suggestion comes back, hidden for its item's customization, so that
+                // Continue To Checkout can add the pending item.
+                await Show(validateCoupon, isCouponRewardApply);
+            }
 
         }
 

@@ -3,6 +3,7 @@ using Blazored.SessionStorage;
 using Bunit;
 using Microsoft.AspNetCore.Components;
 using MIREVIO.Components;
+using MIREVIO.Model.Models;
 using MIREVIO.Model.Models.CustomerOrder;
 using MIREVIO.Model.Models.Menu;
 using MIREVIO.Model.Models.Reward;
@@ -183,6 +184,30 @@ namespace MIREVIO.Tests
             Assert.Equal(1, options.Count(o => o.IsPartiallyAdded));
             Assert.Equal(("C3PIZZA", couponGuid, true), (large.CouponId, large.CouponGuid, large.IsPartiallyAddedCoupon));
             Assert.True(string.IsNullOrEmpty(small.CouponId));
+        }
+
+        [Fact]
+        public async Task CheckoutSuggestionOfAnItemWithOptionsComesBackToBeAdded()
+        {
+            using var site = OpenStore();
+            var menu = await site.Get<IMenuService>().GetMenu();
+            var setup = await site.Get<IOperationSetupService>().GetSetupDataConfig();
+            var order = await NewOrder(site, "TakeOut");
+            var suggestion = site.Get<ISuggestSellService>().SetSuggestSell(null, new Suggestions { Suggest = { new Suggest { SuggestMenuId = "10", SuggestItemId = "101" } } }, menu, false);
+            // As the cart sets it up at checkout.
+            (suggestion.TotalItems, suggestion.IsCoupon) = (suggestion.ValidateCouponOptions.Count, false);
+            var popup = site.Context.Render<CouponWarningComponent>(p => p
+                .Add(c => c.MenuModel, menu).Add(c => c.OperationSetup, setup)
+                .Add(c => c.customerOrder, order).Add(c => c.CategoryItems, menu.MenuItems.Item));
+            await popup.InvokeAsync(() => popup.Instance.Show(suggestion));
+            popup.Render();
+
+            await ClickInside(popup, () => popup.FindAll("#add_coupon_modal a").First(a => a.TextContent == "Select"));
+            popup.WaitForAssertion(() => Assert.NotEmpty(popup.FindAll(".add-order-btn:not(.disabled)")), Wait);
+            await ClickInside(popup, () => popup.Find(".add-order-btn"));
+            popup.WaitForAssertion(() => Assert.Contains("display:block", popup.Find("#add_coupon_modal").GetAttribute("style").Replace(" ", "")), Wait);
+            await ClickInside(popup, () => popup.Find("[data-testid=suggestive-add-to-cart]"));
+            Assert.Equal("Build Your Own Pizza", Assert.Single(site.StoredOrder().MenuItemCustomizations).ItemName);
         }
 
         private static async Task<IRenderedComponent<PointMenuItemCustomizationComponent>> OpenPointsMenu(TestSite site, int totalPoints)
