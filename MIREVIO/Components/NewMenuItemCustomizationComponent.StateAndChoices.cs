@@ -318,8 +318,8 @@ namespace MIREVIO.Components
         /// <summary>
         /// A value of 0 means that part is unchanged. Size is handled first because it resets
         /// SelectedSizeCrust, and the crust then appends to it; a crust alone starts again from the
-        /// selected size. For example, "Large" with "Thin" gives "Large - Thin". The new choice is marked selected before the previous one, found
-        /// as the other selected entry, is cleared.
+        /// selected size. For example, "Large" with "Thin" gives "Large - Thin". The new choice is
+        /// marked selected before the previous one, found as the other selected entry, is cleared.
         /// </summary>
         public void OnSizeCrustChange(int sizeVal, int crustVal)
         {
